@@ -1,0 +1,102 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using System.Linq;
+
+/// <summary>
+/// Builds one team's column of the match-end scoreboard, one row per player, by cloning TeamtextBox
+/// under this object.
+/// </summary>
+public class GameOverList : MonoBehaviour
+{
+    public GameObject TeamtextBox;
+    public int buttonCounter = 0;
+    GameObject newText;
+    string textName;
+    RectTransform rect;
+    public bool teamColor = true;
+    public List<PhotonPlayer> currentButtonsInScene = new List<PhotonPlayer>();
+
+    void OnEnable()
+    {
+        // The clone template's name picks the side: only "RedText" or "BlueText" lists anyone, any
+        // other name leaves the column empty.
+        textName = TeamtextBox.name;
+    }
+
+    void Update()
+    {
+    }
+
+    public void display()
+    {
+        if (PhotonNetwork.connected && PhotonNetwork.inRoom)
+        {
+            foreach (PhotonPlayer currentGlobalGame in PhotonNetwork.playerList)
+            {
+                // A player whose Team equals teamColor goes in the red column, every other player
+                // in the blue one.
+                if (currentGlobalGame.Team == teamColor && textName == "RedText")
+                {
+                    DrawDisplay(currentGlobalGame, TeamtextBox, false);
+                }
+                else if (currentGlobalGame.Team != teamColor && textName == "BlueText")
+                {
+                    DrawDisplay(currentGlobalGame, TeamtextBox, false);
+                }
+            }
+        }
+    }
+    void DrawDisplay(PhotonPlayer game, GameObject textBox, bool replay)
+    {
+        // Each player gets a row only once; repeated calls just refresh the figures.
+        if (!currentButtonsInScene.Contains(game))
+        {
+            newText = Instantiate(textBox, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
+            rect = textBox.GetComponent<RectTransform>();
+            Vector3 newRectPosition = rect.position;
+            // Rows stack 15 units apart below the template, e.g. the third row (buttonCounter 2)
+            // sits 30 units lower.
+            newRectPosition.y = textBox.transform.position.y + -buttonCounter * 15;
+            newText.transform.SetParent(this.gameObject.transform);
+            newText.transform.localScale = textBox.transform.localScale;
+            buttonCounter++;
+            newText.transform.position = newRectPosition;
+            currentButtonsInScene.Add(game);
+            newText.GetComponent<Text>().text = game.name;
+            newText.transform.GetChild(0).GetComponent<Text>().text = game.Kills.ToString();
+            newText.transform.GetChild(1).GetComponent<Text>().text = game.Deaths.ToString();
+            newText.transform.GetChild(2).GetComponent<Text>().text = game.Captures.ToString();
+            // Children 4 to 6 are blanked on new rows; child 3 is left as the template has it.
+            newText.transform.GetChild(4).GetComponent<Text>().text = " ";
+            newText.transform.GetChild(5).GetComponent<Text>().text = " ";
+            newText.transform.GetChild(6).GetComponent<Text>().text = " ";
+        }
+        else
+        {
+            // newText holds the most recently created row, so this refreshes that row whichever
+            // player was passed.
+            newText.GetComponent<Text>().text = game.name;
+            newText.transform.GetChild(0).GetComponent<Text>().text = game.Kills.ToString();
+            newText.transform.GetChild(1).GetComponent<Text>().text = game.Deaths.ToString();
+            newText.transform.GetChild(2).GetComponent<Text>().text = game.Captures.ToString();
+        }
+    }
+    /// <summary>
+    /// Same as display but without the connection check, so it expects to be inside a room.
+    /// </summary>
+    public void ReDisplay()
+    {
+        foreach (PhotonPlayer currentGlobalGame in PhotonNetwork.playerList)
+        {
+            if (currentGlobalGame.Team == teamColor && textName == "RedText")
+            {
+                DrawDisplay(currentGlobalGame, TeamtextBox, true);
+            }
+            else if (currentGlobalGame.Team != teamColor && textName == "BlueText")
+            {
+                DrawDisplay(currentGlobalGame, TeamtextBox, true);
+            }
+        }
+    }
+}
