@@ -176,7 +176,7 @@ public class PlayerController : MonoBehaviour
                 mouseProperties.currentWeapon = MouseScript.weaponType.Shootgun;
             }
         }
-        if (currentPower == Power.spike)
+        if (currentPower == Power.shield)
         {
             gunObject = rifle;
             this.GetComponentInChildren<NameDisplay>().rifle();

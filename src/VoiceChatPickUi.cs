@@ -42,7 +42,7 @@ public class VoiceChatPickUi : MonoBehaviour
 			gameObject.GetComponent<VoiceChatUnityClient>().enabled = true;
 
 			//Create the client ui
-			gameObject.AddComponent<VoiceChatUi>();
+			gameObject.AddComponent<VoiceJoin>();
 
 			//Destroy this component
 			Destroy(this);
