@@ -79,6 +79,7 @@ public class BaseEnemyAI : MonoBehaviour
     public void SetTeam(int team)
     {
         currentTeam = (Team)team;
+        redTeam = currentTeam == Team.Red;
         Debug.Log(team.ToString());
         SetTeam();
     }

@@ -562,6 +562,19 @@ public class HealthSystem : AudioMaster
             hitDelayTimer = hitDelayTime;
         }
     }
+    //when damaged by a bot's explosion or a bullet that already chose its target
+    [RPC]
+    public void damaged(float damageValue, bool canDamage)
+    {
+        if (canDamage && GetComponent<PhotonView>().isMine)
+        {
+            if (hasSheild)
+                currentSheildValue -= damageValue;
+            else
+                currentHealthValue -= damageValue;
+            hitDelayTimer = hitDelayTime;
+        }
+    }
     [RPC]
     public void HeadShot(bool damageType)
     {

@@ -49,6 +49,7 @@ public class ThirdAI : MonoBehaviour
     public void SetTeam(int team)
     {
         currentTeam = (Team)team;
+        redTeam = currentTeam == Team.Red;
         Debug.Log(team.ToString());
         SetTeam();
     }
@@ -191,10 +192,7 @@ public class ThirdAI : MonoBehaviour
             }
             else if (col.GetComponent<SecondEnemyAI>() != null && col.GetComponent<SecondEnemyAI>().currentTeam != currentTeam)
             {
-                col.GetComponent<SecondEnemyAI>().currentTeam = currentTeam;
-                // Gets a BaseEnemyAI from a collider that has a SecondEnemyAI; this throws when
-                // that object has none.
-                col.GetComponent<BaseEnemyAI>().SetState(BaseEnemyAI.state.MovingToEnemyBase);
+                col.GetComponent<SecondEnemyAI>().SetTeam((int)currentTeam);
             }
         }
     }

@@ -164,6 +164,7 @@ namespace UnityEngine
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
+        internal static Quaternion Normalized(Quaternion q) { q = q.N; return Norm(q); }
         static Quaternion Norm(Quaternion q) { float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w); return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m); }
         public static float Angle(Quaternion a, Quaternion b) { return (float)Math.Acos(Math.Min(Dot(a.N, b.N), 1f)) * 2 * Mathf.Rad2Deg; }
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)

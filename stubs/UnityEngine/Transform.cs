@@ -53,7 +53,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentTf == null ? localRotation : parentTf.rotation * localRotation; }
-            set { localRotation = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value; }
+            set { value = Quaternion.Normalized(value); localRotation = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
