@@ -211,13 +211,11 @@ public class BaseEnemyAI : MonoBehaviour
                         foreach (Collider col in collG)
                         {
                             explosionTarget = col.GetComponent<PlayerController>();
-                            // Set on the first collider checked, so only one explosion attempt is
-                            // made per unit even if no rival is in range.
-                            kamikaze = true;
                             if (explosionTarget != null && explosionTarget.rBody)
                             {
                                 if (currentTeam != explosionTarget.curTeam)
                                 {
+                                    kamikaze = true;
                                     Debug.DrawRay(transform.position, explosionTarget.transform.position - transform.position, Color.red, 5);
                                     explosionTarget.rBody.AddExplosionForce(200, transform.position, 10, 20);
                                     explosionTarget.GetComponent<PhotonView>().RPC("damaged", PhotonTargets.All, damageValue, canDamagePlayer);

@@ -117,6 +117,7 @@ public class SecondEnemyAI : MonoBehaviour
 	public void SetTeam(int team)
 	{
 		currentTeam = (Team)team;
+		redTeam = currentTeam == Team.Red;
 		SetTeam();
 	}
 

@@ -217,28 +217,21 @@ namespace UnityEngine
         {
             if ((object)o == null || o.destroyed) return;
             GameObject g = o as GameObject;
-            if (g == null)
+            if (g == null && !(o is Component)) { o.destroyed = true; return; }
+            var tree = g != null ? g.Tree(true).ToList() : new List<GameObject>();
+            var parts = g != null ? tree.SelectMany(x => x.components).ToList() : new List<Component> { (Component)o };
+            // as the engine does: every OnDisable, then every OnDestroy, then the objects are gone
+            foreach (Component c in parts.ToArray())
             {
-                Component c = o as Component;
-                if (c != null && c.gameObject != null)
-                {
-                    Gone(c);
-                    c.gameObject.components.Remove(c);
-                }
-                o.destroyed = true;
-                return;
+                Behaviour b = c as Behaviour;
+                if (b != null && b.onEnabled) { b.onEnabled = false; if (b is MonoBehaviour) Message(b, "OnDisable"); }
             }
-            var tree = g.Tree(true).ToList();
-            foreach (GameObject x in tree) foreach (Component c in x.components.ToArray()) Gone(c);
-            foreach (GameObject x in tree) { x.destroyed = true; objects.Remove(x); foreach (Component c in x.components) c.destroyed = true; }
+            foreach (Component c in parts.ToArray())
+                if (c is MonoBehaviour && ((MonoBehaviour)c).awoken) Message(c, "OnDestroy");
+            foreach (Component c in parts) c.destroyed = true;
+            if (g == null) { if (((Component)o).gameObject != null) ((Component)o).gameObject.components.Remove((Component)o); return; }
+            foreach (GameObject x in tree) { x.destroyed = true; objects.Remove(x); }
             if (g.tf.parent != null) g.tf.parent.children.Remove(g.tf);
-        }
-        static void Gone(Component c)
-        {
-            Behaviour b = c as Behaviour;
-            if (b != null && b.onEnabled) { b.onEnabled = false; if (b is MonoBehaviour) Message(b, "OnDisable"); }
-            if (b != null && b.awoken && b is MonoBehaviour) Message(b, "OnDestroy");
-            c.destroyed = true;
         }
 
         // ---- scenes and assets ----
