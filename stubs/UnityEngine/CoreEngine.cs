@@ -1,5 +1,6 @@
 // Stand-in for the engine's (Unity 5) player loop: messages by name, lifecycle, frames, Instantiate, Destroy,
 // Invoke, coroutines, scenes by build index and prefabs as assets. No rendering.
+#pragma warning disable SYSLIB0050 // the engine serializes as the old attributes say
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -310,7 +311,7 @@ namespace UnityEngine
         }
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
@@ -327,7 +328,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
-            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
+            return t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
         }
         static object CloneValue(object v, Dictionary<object, object> map)
         {
