@@ -183,6 +183,7 @@ namespace Example
             pc.jumpOffset = new Vector3(0, -1.05f, 0);
             pc.jumpSphereRadius = 0.15f;
             pc.jumpHeight = 6;
+            pc.slowSpeed = 3;
             pc.walkingcollider = p;
             pc.walkingMaterial = new PhysicMaterial { name = "Airborne" };
             pc.Head = head; pc.UprChest = upper; pc.LowerChest = lower;

@@ -460,6 +460,7 @@ public class Gun : AudioMaster
                     PlayEvent("Play_BulletImpactEnemy");
                     if (hit.collider.GetComponentInParent<SecondEnemyAI>() != null)
                     {
+                        hit.collider.GetComponentInParent<PhotonView>().RPC("MoveCameratoKiller", PhotonTargets.All, mScript.player.myPhotonView.instantiationId, myPhotonPlayer);
                         // PhotonNetwork.player.Team true is treated as red here. Damage only lands
                         // on AI of the other team, while sparks spawn either way.
                         if (PhotonNetwork.player.Team == true && hit.collider.GetComponentInParent<SecondEnemyAI>().currentTeam == Team.Blue)

@@ -212,6 +212,7 @@ public class Powers : AudioMaster
                 {
                     // Runs every frame the ray touches a target, so the RPC is sent once per frame
                     // rather than once per activation.
+                    hit.collider.gameObject.GetComponentInParent<PhotonView>().RPC("MoveCameratoKiller", PhotonTargets.All, FindObjectOfType<MouseScript>().player.myPhotonView.instantiationId, player);
                     hit.collider.gameObject.GetComponentInParent<PhotonView>().RPC("HeadShot", PhotonTargets.All, PhotonNetwork.player.Team);
 
                 }
