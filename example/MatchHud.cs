@@ -216,7 +216,7 @@ namespace Example
             Make.Text("Winner", screen.transform).gameObject.AddComponent<WinnerDisplay>();
             Column("RedColumn", "RedText", screen.transform, -300);
             Column("BlueColumn", "BlueText", screen.transform, 300);
-            end.buttons = new[] { Make.Button("Rematch", screen.transform, ui.Rematch), Make.Button("Exit", screen.transform, ui.ExitGame) };
+            end.buttons = new[] { Make.Button("Rematch", screen.transform, ui.Rematch), Make.Button("Exit", screen.transform, () => { ui.selectionManagerDestroy(); ui.ExitGame(); }) };
         }
 
         static void Column(string name, string row, Transform parent, float x)
@@ -235,7 +235,7 @@ namespace Example
             Transform s = screen.transform;
             Make.Text("PauseTitle", s, "Paused");
             Make.Button("Resume", s, ui.ResumeFromPause);
-            Make.Button("Exit", s, ui.ExitGame, "Exit game");
+            Make.Button("Exit", s, () => { ui.selectionManagerDestroy(); ui.ExitGame(); }, "Exit game");
             var sens = Make.UI("Sensitivity", s).AddComponent<Slider>();
             sens.minValue = 0.5f;
             sens.maxValue = 20;

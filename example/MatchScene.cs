@@ -79,7 +79,6 @@ namespace Example
             foreach (float z in new[] { -55f, 55f })
                 Block("InfoPad", level, new Vector3(0, 0.05f, z), new Vector3(4, 0.1f, 4), 0, Look.White, true)
                     .AddComponent<InteractionScript>().textOutput = "Capture the open point; hold it to deploy drones";
-            Block("EndZone", level, new Vector3(-25, 1.5f, 0), new Vector3(4, 3, 4), 0, Look.White, true).AddComponent<EndTrigger>();
 
             Make.Obj("VoiceJoin", null, typeof(VoiceJoin));
             var voice = Make.Obj("VoiceChat", null, typeof(VoiceChatPickUi), typeof(VoiceChatUnityServer), typeof(VoiceChatUnityClient));
