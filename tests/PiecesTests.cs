@@ -73,7 +73,8 @@ public class PiecesTests
     [Fact]
     public void BaseHealthAndCaptureTimerReachTheOtherClients()
     {
-        PlayerController al, bob = Two(out al);
+        PlayerController al;
+        Two(out al);
         var blue = GameManager.instance.g_blueBase.GetComponent<BaseScript>();
         blue.GetComponent<PhotonView>().RPC("EnemyDamage", PhotonTargets.All, 500, true);
         Host.Step();
@@ -236,7 +237,7 @@ public class PiecesTests
         var bob = Play.Match("Blue", "Wall");
         var hs = bob.GetComponent<HealthSystem>();
         // the pickup spawners: counted ones gave count + 1 and went, the middle one keeps going
-        Assert.Equal(6, Host.SceneObjects.Count(g => g.name == "Orb(Clone)"));
+        Assert.Equal(6, Count("Orb(Clone)"));
         Assert.Equal(0, Count("OrbSpawnerBlueSide") + Count("OrbSpawnerRedSide"));
         Assert.Equal(1, Count("OrbSpawnerMiddle"));
         Assert.Equal(0, Count("DummySpawner"));
@@ -256,7 +257,7 @@ public class PiecesTests
 
         Assert.False(hs.deathByBox);
         bob.transform.position = new Vector3(0, -29, 0);
-        Host.Step();
+        Host.Run(0.05f);
         Assert.True(hs.deathByBox);
     }
 
@@ -355,7 +356,6 @@ public class PiecesTests
         var rig = new GameObject("PlayerRig");     // the layout EndTrigger expects: camera, player and gun under one parent
         Camera.main.transform.SetParent(rig.transform);
         bob.transform.SetParent(rig.transform);
-        var end = G("EndZone").GetComponent<EndTrigger>();
         bob.transform.position = new Vector3(-25, 1.1f, 0);
         Host.Run(0.1f);
         Assert.Equal(0, Time.timeScale);
