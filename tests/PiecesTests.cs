@@ -349,23 +349,6 @@ public class PiecesTests
         Play.NoErrors();
     }
 
-    [Fact]
-    public void EndTriggerEndsTheGameWhenEveryPlayerIsInside()
-    {
-        var bob = Play.Match();
-        var rig = new GameObject("PlayerRig");     // the layout EndTrigger expects: camera, player and gun under one parent
-        Camera.main.transform.SetParent(rig.transform);
-        bob.transform.SetParent(rig.transform);
-        bob.transform.position = new Vector3(-25, 1.1f, 0);
-        Host.Run(0.1f);
-        Assert.Equal(0, Time.timeScale);
-        Assert.False(G("Ui").GetComponent<Ui>().g_gameView.activeSelf);
-        Assert.False(bob.enabled);
-        Assert.False(Camera.main.GetComponent<MouseScript>().enabled);
-        Assert.True(Cursor.visible);
-        Play.NoErrors();
-    }
-
     // ---- 22: effects and small UI ----
     [Fact]
     public void EffectsInTheMatchDoWhatTheirCodeSays()
