@@ -47,7 +47,7 @@ namespace Example
             menu.Version = "1";
 
             var canvas = Make.UI("Canvas", null).transform;
-            Make.Text("Title", canvas, "TRINITY").fontSize = 60;
+            Make.Text("Title", canvas, "Team shooter").fontSize = 60;
 
             var main = Make.UI("MainMenuScreen", canvas);
             var field = Make.Image("RoomName", main.transform);
@@ -99,7 +99,7 @@ namespace Example
             var canvas = Make.UI("Canvas", null).transform;
             var screen = Make.UI("CreditsScreen", canvas);
             Make.Text("CreditsTitle", screen.transform, "Credits").fontSize = 48;
-            Make.Text("CreditsText", screen.transform, "TRINITY - a team shooter. Thanks for playing!");
+            Make.Text("CreditsText", screen.transform, "A team shooter. Thanks for playing!");
             LookedButton("Back", screen.transform, () => credits.LoadMainScene(), "Main Menu");
         }
     }

@@ -12,7 +12,7 @@ namespace Example
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             Game.Start();
-            Console.WriteLine("TRINITY console host: the main menu is loaded. Type `help` for the commands, `show` to see the screen.");
+            Console.WriteLine("Console host: the main menu is loaded. Type `help` for the commands, `show` to see the screen.");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
