@@ -146,7 +146,13 @@ namespace Example
             ai.bulletSpawn = Make.Obj("BulletSpawn", go.transform, new Vector3(0, 0.5f, 0.6f));
             ai.targetImageCanvas = Make.Obj("TargetImageCanvas", go.transform, new Vector3(0, 2, 0), typeof(RectTransform));
             ai.targetImage = Make.Image("TargetImage", ai.targetImageCanvas.transform).gameObject;
-            if (heavy) go.AddComponent<ThirdAI>().f_detectionRange = 6;
+            if (heavy)
+            {
+                var third = go.AddComponent<ThirdAI>();
+                third.f_detectionRange = 6;
+                third.b_AiAlive = true;
+                third.f_distanceToBase = 1000;
+            }
             go.AddComponent<SecondPlayerModel>();
         }
 

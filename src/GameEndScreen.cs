@@ -13,7 +13,7 @@ public class GameEndScreen : MonoBehaviour {
     {
 
         
-        buttons = gameObject.GetComponentsInChildren<Button>();
+        buttons = gameObject.GetComponentsInChildren<Button>(true);
 
         foreach (Button b in buttons)
         {
