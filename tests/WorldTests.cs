@@ -14,7 +14,8 @@ public class WorldTests
     static BaseScript Base(bool red) { return All<BaseScript>().First(b => b.redTeam == red); }
     static GameManager Gm { get { return GameManager.instance; } }
     static int Bots<T>(Team team) where T : Component { return All<T>().Count(b => (Team)Make.Get(b, "currentTeam") == team); }
-    static float Shield(Component c) { return c.GetComponent<HealthSystem>().currentSheildValue; }
+    static float Shield(Component c) { return Shield(c.gameObject); }
+    static float Shield(GameObject g) { return g.GetComponent<HealthSystem>().currentSheildValue; }
     static void Orbs(bool red, int n) { Gm.myPhotonView.RPC("AddOrbToManager", PhotonTargets.All, red, n); }
     static void HitBase(bool red, int damage, bool fromRed) { Base(red).myPhotonView.RPC("EnemyDamage", PhotonTargets.All, damage, fromRed); Host.Step(); }
 
@@ -23,6 +24,16 @@ public class WorldTests
     {
         Play.Menu();
         Play.Do("type RoomName Test", "click Host", "wait 1", "addplayer Eve blue rifle", "type PlayerName Bob", "click RedTeam", "click Laser", "click Ready", "wait 4");
+    }
+
+    // moves another player as its client does: its copy takes the pose its owner sends
+    static void Move(PlayerController p, Vector3 to)
+    {
+        var view = p.GetComponent<PhotonView>();
+        p.transform.position = to;
+        var sent = new PhotonStream(true, null);
+        foreach (var c in view.ObservedComponents) Engine.Invoke(c, "OnPhotonSerializeView", new object[] { sent, null });
+        Host.ReadStream(view, sent);
     }
 
     // steers the local player to (x, z) with the movement axes
@@ -115,6 +126,7 @@ public class WorldTests
         Orbs(true, 1);
         Play.Do("press Interaction");
         Assert.Equal(4, bought());
+        if (id == 3) Assert.Equal(Color.red, Find("LeftPoint").GetComponent<Image>().color);   // sides swapped for red
         Assert.Equal(0, Gm.redteamOrbCount);
         Assert.Equal(10, Gm.blueteamOrbCount);
         Play.NoErrors();
@@ -127,6 +139,8 @@ public class WorldTests
         Play.Match();
         var cp = Point(2);
         var manager = All<CapturePointManager>()[0];
+        var marker = cp.bMark.transform;
+        Assert.InRange(marker.localPosition.x, -50, 50);   // the base marker: the open point is ahead
         WalkTo(0, 0);
         Assert.InRange(cp.f_pointControl, 0.5f, 4.9f);
         Assert.Equal(Color.red, cp.bMark.baseMarquerImage.color);
@@ -136,6 +150,7 @@ public class WorldTests
         Assert.Equal(1, PhotonNetwork.player.Captures);
         Assert.True(cp.capturePointplatformRed.activeSelf);
         Assert.Equal(Color.red, Find("MidPoint").GetComponent<Image>().color);
+        Assert.Equal(cp.curColor, cp.GetComponentInChildren<ColorOfPlane>().GetComponent<MeshRenderer>().material.color);
         Assert.Contains(Host.SceneObjects, g => g.name == "Laser bombardment3(Clone)");
         Play.Do("wait " + (manager.timer + 0.5f).ToString(CultureInfo.InvariantCulture));
         Assert.Equal(4, All<SecondEnemyAI>().Count(a => a.currentTeam == Team.Red && a.isNormalEnemyType));
@@ -145,6 +160,7 @@ public class WorldTests
         Play.Do("wait 25");
         Assert.False(Point(3).isLocked);
         Assert.False(Find("DronesDeployed").activeSelf);
+        Assert.Equal(400, Mathf.Abs(marker.localPosition.x));   // now behind the player
         Play.NoErrors();
     }
 
@@ -169,7 +185,10 @@ public class WorldTests
         Play.Do("wait 0.1");
         Assert.Equal(0, cp.playerListRedNum);               // counts kept within 0..3
         Assert.Equal(3, cp.playerListBlueNum);
-        Play.Do("wait 2.5");
+        Play.Do("wait 1.1");
+        Assert.InRange(cp.f_pointControl, 2f, 2.8f);
+        Assert.Equal(Team.Red, cp.pointState);             // still held below 3
+        Play.Do("wait 0.5");
         Assert.Equal(Team.Neutral, cp.pointState);         // 3..7 is neutral again
         Assert.False(cp.GetComponent<SpawnerTimeBased>().isSpawing);
         Play.Do("wait 3.5");
@@ -321,8 +340,9 @@ public class WorldTests
         Assert.Equal(1, warnings());
         Assert.NotEqual(winner, Find("Winner").GetComponent<Text>().text);
         HitBase(red, 500, !red);
-        HitBase(red, 40, !red);
         Assert.Equal(0, b.baseHealth);                     // never below 0
+        HitBase(red, 40, !red);
+        Assert.Equal(0, b.baseHealth);
         Play.Do("wait 0.1");
         Assert.Equal(winner, Find("Winner").GetComponent<Text>().text);
         Assert.Equal(1, warnings());
@@ -332,12 +352,17 @@ public class WorldTests
     public void ABaseSphereHurtsRivalsInsideOnly()
     {
         MatchWithEve();
-        var bob = Play.Local;
+        var red = Spawn("TargetDummy", Team.Red, new Vector3(-6, 1.5f, -60));
+        Play.Do("wait 1");
+        Assert.True(Shield(red) < 20);
+        WalkTo(Play.Local.transform.position.x, 48);       // out of the red sphere (it shot the base and died meanwhile)
+        Assert.True(red == null);
         var eve = Play.Player("Eve");
-        eve.transform.position = new Vector3(-4, 1.1f, 60);
+        Move(eve, new Vector3(-4, 1.1f, 60));
+        var blue = Spawn("TargetDummy", Team.Blue, new Vector3(4, 1.5f, -74));
         Play.Do("wait 2");
         Assert.True(Shield(eve) < 50);
-        Assert.Equal(50, Shield(bob));
+        Assert.Equal(20, Shield(blue));
         Play.NoErrors();
     }
 
@@ -356,7 +381,7 @@ public class WorldTests
         var eve = Play.Player("Eve");
         Assert.True(Play.Local.tag.activeSelf);
         Assert.False(eve.tag.activeSelf);
-        eve.transform.position = Play.Local.transform.position + new Vector3(5, 0, 0);
+        Move(eve, Play.Local.transform.position + new Vector3(5, 0, 0));
         Play.Do("wait 0.1");
         Assert.True(eve.tag.activeSelf);
     }
