@@ -93,14 +93,16 @@ public class WorldTests
         Play.Match("Blue");
         Play.Do("wait 5");
         var hs = Play.Local.GetComponent<HealthSystem>();
+        System.Func<bool> pack = () => All<OrbScript>().Any(o => o.ifHealthpack && o.transform.position.z < 0);
+        Assert.True(pack());
         WalkTo(-12, -53); WalkTo(-12, -47);
-        Assert.Contains(All<OrbScript>(), o => o.ifHealthpack && o.transform.position.z < 0);
+        Assert.True(pack());                                // not used at full health
         Play.Do("hold Z 1.5");
         float hurt = hs.currentHealthValue;
         Assert.InRange(hurt, 1, 90);
         WalkTo(-12, -53);
         Assert.Equal(hurt + 25, hs.currentHealthValue);
-        Assert.DoesNotContain(All<OrbScript>(), o => o.ifHealthpack && o.transform.position.z < 0);
+        Assert.False(pack());
     }
 
     [Theory]
@@ -248,7 +250,7 @@ public class WorldTests
         foreach (var bot in new[] { "KamikazeAI", "TargetDummy", "HeavyFormation" })
         {
             var go = Spawn(bot, Team.Blue, new Vector3(0, 1.5f, 50));
-            Play.Do("wait 12");
+            Play.Do("wait 8");
             Assert.True(go == null || go.GetComponentsInChildren<HealthSystem>().Length == 0, bot + " still there");
             Assert.True(red.baseHealth < health, bot + " did not damage the red base");
             health = red.baseHealth;
@@ -286,6 +288,21 @@ public class WorldTests
         Play.Do("wait 1");
         Assert.Equal(ThirdAI.State.MovingToBase, (ThirdAI.State)Make.Get(heavy, "currentState"));
         Assert.True(heavy.transform.position.z < z - 1);
+        Play.NoErrors();
+    }
+
+    [Theory]
+    [InlineData("KamikazeAI")]
+    [InlineData("TargetDummy")]
+    public void AStunSlowsABotFor3Seconds(string prefab)
+    {
+        Play.Match();
+        var agent = Spawn(prefab, Team.Blue, new Vector3(0, 1.5f, 0)).GetComponent<NavMeshAgent>();
+        agent.GetComponent<PhotonView>().RPC("stunHit", PhotonTargets.All);
+        Play.Do("wait 2.9");
+        Assert.Equal(0.2f, agent.speed);
+        Play.Do("wait 0.2");
+        Assert.Equal(2, agent.speed);
         Play.NoErrors();
     }
 
