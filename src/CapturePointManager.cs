@@ -123,7 +123,7 @@ public class CapturePointManager : MonoBehaviour
 
         if (numOfTimesCaptured % 2 == 0)
         {
-            if (currentTeam != Team.Red)
+            if (currentTeam != Team.Neutral)
             {
                 cPChanged = true;
                 capturePoint_r.GetComponent<CapturePoint>().activatePoint(false);

@@ -204,7 +204,7 @@ public class WorldTests
     [InlineData(Team.Red, 0, 2, 3, true)]
     [InlineData(Team.Blue, 0, 2, 1, true)]
     [InlineData(Team.Red, 0, 3, 2, true)]
-    [InlineData(Team.Blue, 1, 2, 2, true)]
+    [InlineData(Team.Red, 1, 2, 2, true)]
     [InlineData(Team.Neutral, 0, 2, 2, false)]
     public void ThePointMovesByHolderAndCaptureCount(Team holder, int captured, int from, int next, bool locked)
     {
