@@ -232,7 +232,7 @@ public class WorldTests
         var manager = All<CapturePointManager>()[0];
         Make.Set(manager, "numOfTimesCaptured", captured);
         Point(2).GetComponent<SpawnerTimeBased>().SpawnFormation((int)Team.Blue);
-        manager.selectNewCapturePoint(Team.Neutral);
+        manager.selectNewCapturePoint(Team.Blue);
         Host.Step();
         var bots = All<SecondEnemyAI>().Where(a => a.currentTeam == Team.Blue).ToList();
         Assert.Equal(4, bots.Count);
