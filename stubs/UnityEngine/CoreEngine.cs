@@ -35,7 +35,7 @@ namespace UnityEngine
             pendingDestroys.Clear(); timedDestroys.Clear();
             Frame = 0; fixedTime = 0; levelToLoad = -1; suspend = 0; buildingAsset = false;
             Time.Reset(); Input.Reset(); Application.Reset(); Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
-            Physics.Reset();
+            Physics.Reset(); Random.InitState(1);
             if (Resetting != null) Resetting();
         }
 
