@@ -13,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal int id = ++nextId;
         [NonSerialized] string objName = "";
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool Alive(Object o) { return (object)o != null && !o.destroyed; }
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         public static void Destroy(Object o) { Engine.Destroy(o, 0); }
         public static void Destroy(Object o, float t) { Engine.Destroy(o, t); }
-        public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -140,7 +138,6 @@ namespace UnityEngine
             return Engine.objects.FirstOrDefault(g => g.name == last && g.activeInHierarchy && !g.pendingDestroy);
         }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy && !g.pendingDestroy).ToArray();
@@ -205,10 +202,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string method, float time) { Engine.invokes.Add(new Engine.PendingInvoke { target = this, method = method, at = Time.time + time, repeat = -1 }); }
-        public void InvokeRepeating(string method, float time, float repeat) { Engine.invokes.Add(new Engine.PendingInvoke { target = this, method = method, at = Time.time + time, repeat = repeat }); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == (object)this); }
         public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.target == (object)this && i.method == method); }
-        public bool IsInvoking(string method) { return Engine.invokes.Any(i => i.target == (object)this && i.method == method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string method)
         {
@@ -219,7 +214,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator e) { foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.stack.Contains(e)) c.done = true; }
         public void StopCoroutine(string method) { foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.method == method) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == (object)this) c.done = true; }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

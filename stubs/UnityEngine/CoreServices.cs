@@ -13,9 +13,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : dt; } }
-        public static float unscaledDeltaTime { get { return frameDuration; } }
         public static float fixedTime { get { return Engine.fixedTime; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get { return Engine.Frame; } }
         internal static void Advance() { dt = frameDuration * timeScale; time += dt; unscaledTime += frameDuration; }
         internal static void Reset() { dt = 0; time = 0; unscaledTime = 0; timeScale = 1; }
@@ -52,7 +50,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) { return now.Contains("Mouse" + b); }
         public static bool GetMouseButtonDown(int b) { return now.Contains("Mouse" + b) && !before.Contains("Mouse" + b); }
         public static bool GetMouseButtonUp(int b) { return !now.Contains("Mouse" + b) && before.Contains("Mouse" + b); }
-        public static bool anyKeyDown { get { return now.Except(before).Any(); } }
     }
 
     public static class Debug
@@ -125,7 +122,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string n) { return Array.IndexOf(names, n); }
-        public static string LayerToName(int l) { return names[l] ?? ""; }
         public static int GetMask(params string[] layers) { int m = 0; foreach (string l in layers) { int i = NameToLayer(l); if (i >= 0) m |= 1 << i; } return m; }
     }
 

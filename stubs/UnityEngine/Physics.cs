@@ -124,7 +124,6 @@ namespace UnityEngine
         [NonSerialized] internal bool moved;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode)
         {
@@ -311,8 +310,6 @@ namespace UnityEngine
         [NonSerialized] public bool hasPath;
         [NonSerialized] Vector3 destinationPoint;
         public Vector3 velocity;
-        public Vector3 destination { get { return destinationPoint; } set { SetDestination(value); } }
-        public float remainingDistance { get { return hasPath ? Flat(destinationPoint - transform.position).magnitude : 0; } }
         public bool SetDestination(Vector3 target) { destinationPoint = target; hasPath = true; return true; }
         public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }

@@ -22,7 +22,6 @@ namespace UnityEngine
             float h = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2), w = h * Screen.width / Screen.height;
             return new Ray(transform.position, transform.TransformDirection(new Vector3((p.x * 2 - 1) * w, (p.y * 2 - 1) * h, 1)));
         }
-        public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, 0)); }
     }
 
     public class Shader : Object
@@ -44,18 +43,15 @@ namespace UnityEngine
         public Color color = Color.white;
         public Texture mainTexture;
         public Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Material() { }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
             name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
-            floats = new Dictionary<string, float>(source.floats); colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
         }
         public void SetFloat(string n, float v) { floats[n] = v; }
         public float GetFloat(string n) { float v; floats.TryGetValue(n, out v); return v; }
-        public void SetColor(string n, Color c) { if (n == "_Color") color = c; else colors[n] = c; }
-        public Color GetColor(string n) { Color c; return n == "_Color" ? color : colors.TryGetValue(n, out c) ? c : Color.black; }
     }
 
     public class Renderer : Component
@@ -97,9 +93,6 @@ namespace UnityEngine
         public void SetVertexCount(int n) { positionCount = n; }
         public void SetPosition(int i, Vector3 p) { positions[i] = p; }
         public Vector3 GetPosition(int i) { return positions[i]; }
-        public void SetPositions(Vector3[] ps) { positions = ps.ToArray(); }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public float startWidth = 1, endWidth = 1;
     }
 
     public class Animator : Behaviour
@@ -110,10 +103,7 @@ namespace UnityEngine
         public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && v is bool && (bool)v; }
         public void SetFloat(string n, float v) { parameters[n] = v; }
         public float GetFloat(string n) { object v; return parameters.TryGetValue(n, out v) && v is float ? (float)v : 0; }
-        public void SetInteger(string n, int v) { parameters[n] = v; }
-        public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) && v is int ? (int)v : 0; }
         public void SetTrigger(string n) { parameters[n] = "trigger"; }
-        public void ResetTrigger(string n) { parameters.Remove(n); }
         public string playing;
         public void Play(string state) { playing = state; }
     }
@@ -129,8 +119,6 @@ namespace UnityEngine
         public void Stop() { playingFlag = false; }
         public void Pause() { playingFlag = false; }
         public void Clear() { }
-        public void Emit(int count) { emitted += count; }
-        [NonSerialized] public int emitted;
     }
 }
 
