@@ -50,7 +50,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get { return write; } }
-    public bool isReading { get { return !write; } }
     public int Count { get { return data.Count; } }
     public object[] ToArray() { return data.ToArray(); }
 

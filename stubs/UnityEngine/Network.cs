@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public enum NetworkConnectionError { NoError = 0, ConnectionFailed = 15, AlreadyConnectedToServer = 16, TooManyConnectedPlayers = 18, AlreadyConnectedToAnotherServer = -1, CreateSocketOrThreadFailure = -2, IncorrectParameters = -3, EmptyConnectTarget = -4 }
     public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
-    public enum NetworkPeerType { Disconnected = 0, Server = 1, Client = 2, Connecting = 3 }
 
     public struct NetworkPlayer
     {
@@ -43,10 +42,6 @@ namespace UnityEngine
 
         public static bool isServer { get { return server != null; } }
         public static bool isClient { get { return joined != null; } }
-        public static NetworkPeerType peerType
-        {
-            get { return isServer ? NetworkPeerType.Server : isClient ? NetworkPeerType.Client : connecting ? NetworkPeerType.Connecting : NetworkPeerType.Disconnected; }
-        }
         /// <summary>This peer: its client player when connected, else the server's player 0 (-1 when not networked).</summary>
         public static NetworkPlayer player { get { return isClient ? me : new NetworkPlayer(isServer ? 0 : -1); } }
         /// <summary>On a server its clients; on a client the server.</summary>
@@ -157,6 +152,5 @@ namespace UnityEngine
         }
         /// <summary>The host is the device: the asked-for permission is granted.</summary>
         public static void RequestUserAuthorization(UserAuthorization mode) { Authorization.granted |= mode; }
-        public static bool HasUserAuthorization(UserAuthorization mode) { return (Authorization.granted & mode) == mode; }
     }
 }
