@@ -72,7 +72,6 @@ namespace UnityEngine
     {
         public static int loadedLevel;
         public static bool quitRequested;
-        public static bool isPlaying { get { return true; } }
         public static void LoadLevel(int index) { Engine.levelToLoad = index; }
         public static void Quit() { quitRequested = true; }
         internal static void Reset() { loadedLevel = 0; quitRequested = false; }
