@@ -12,11 +12,7 @@ public class CombatTests
     // hosts, picks red and a class, lets Eve (blue) join ready, readies and waits past the countdown
     static PlayerController Duel(string power, params string[] others)
     {
-        Play.Menu();
-        Play.Do("type RoomName Test", "click Host", "wait 1", "type PlayerName Bob", "click RedTeam", "click " + power);
-        Play.Do(others.Length > 0 ? others : new[] { "addplayer Eve blue rifle" });
-        Play.Do("click Ready", "wait 4");
-        return Play.Local;
+        return Play.Match("Red", power, "Bob", others.Length > 0 ? others : new[] { "addplayer Eve blue rifle" });
     }
 
     static Ui Ui { get { return UnityEngine.Object.FindObjectOfType<Ui>(); } }

@@ -24,8 +24,7 @@ public class MenuAndLobbyTests
     // a 2-player match: Ann (red sniper, remote) and the local Bob (blue rifle), started
     static void TwoPlayerMatch()
     {
-        HostRoom();
-        Play.Do("addplayer Ann red laser", "type PlayerName Bob", "click BlueTeam", "click Wall", "click Ready", "wait 4");
+        Play.Match("Blue", "Wall", "Bob", "addplayer Ann red laser");
         Assert.True(GameManager.instance.gameStarted);
     }
 

@@ -13,9 +13,8 @@ public class PiecesTests
     // Bob (red sniper, local) and Al (blue rifle, another client) in a running match
     static PlayerController Two(out PlayerController al)
     {
-        Play.Menu();
-        Play.Do("type RoomName Test", "click Host", "wait 1", "type PlayerName Bob", "addplayer Al blue rifle",
-            "click RedTeam", "click Laser", "click Ready", "wait 4", "wait 1");
+        Play.Match("Red", "Laser", "Bob", "addplayer Al blue rifle");
+        Play.Do("wait 1");
         al = Play.Player("Al");
         return Play.Local;
     }

@@ -16,11 +16,13 @@ public static class Play
 
     public static void Menu() { Game.Start(); Host.Run(1); }
 
-    // hosts a room, picks a name, a team and a class, readies and waits past the countdown
-    public static PlayerController Match(string team = "Red", string power = "Laser", string name = "Bob")
+    // hosts a room, picks a name, a team and a class, lets the others (addplayer ...) join, readies and waits past the countdown
+    public static PlayerController Match(string team = "Red", string power = "Laser", string name = "Bob", params string[] others)
     {
         Menu();
-        Do("type RoomName Test", "click Host", "wait 1", "type PlayerName " + name, "click " + team + "Team", "click " + power, "click Ready", "wait 4");
+        Do("type RoomName Test", "click Host", "wait 1", "type PlayerName " + name, "click " + team + "Team", "click " + power);
+        Do(others);
+        Do("click Ready", "wait 4");
         return Local;
     }
 

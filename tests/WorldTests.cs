@@ -22,8 +22,7 @@ public class WorldTests
     // a match where Eve (blue, rifle) joined the room before Bob readied
     static void MatchWithEve()
     {
-        Play.Menu();
-        Play.Do("type RoomName Test", "click Host", "wait 1", "addplayer Eve blue rifle", "type PlayerName Bob", "click RedTeam", "click Laser", "click Ready", "wait 4");
+        Play.Match("Red", "Laser", "Bob", "addplayer Eve blue rifle");
     }
 
     // moves another player as its client does: its copy takes the pose its owner sends
