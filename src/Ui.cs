@@ -242,6 +242,8 @@ public class Ui : MonoBehaviour
         g_gameView.SetActive(true);
         g_currentScreen = g_gameView;
         g_pauseScreen.SetActive(false); // Pause
+        FindObjectOfType<JoinGame>().camera.gameObject.SetActive(true);
+        FindObjectOfType<MiniMap>().GetComponent<MiniMap>().locked = false;
         FindObjectOfType<MouseScript>().enabled = true;
         player.GetComponentInChildren<PlayerController>().locked = false;
         player.GetComponentInChildren<Powers>().enabled = true;

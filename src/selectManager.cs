@@ -29,6 +29,10 @@ public class selectManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// The scene's new one takes the place of one kept from an earlier visit to the menu.
+		if (_instance != null && _instance != this)
+			Destroy (_instance.gameObject);
+		_instance = this;
 		// Kept across scene loads so roomName and joining reach the next scene.
 		DontDestroyOnLoad (this.gameObject);
 	}

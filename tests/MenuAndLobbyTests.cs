@@ -74,7 +74,8 @@ public class MenuAndLobbyTests
     [Fact]
     public void HostingCreatesTheTypedRoomAndShowsTheTeamSelect()
     {
-        HostRoom("Arena");
+        Play.Menu();
+        Play.Do("click Credits", "wait 0.1", "click Main Menu", "wait 0.5", "type RoomName Arena", "click Host", "wait 1");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Contains(AkSoundEngine.PostedEvents, e => e.Name == "Play_Mx_Tnty_UI_Menu" && e.Stopped && e.FadeMs == 2000);
         Assert.Equal("Arena", PhotonNetwork.room.name);
@@ -208,6 +209,8 @@ public class MenuAndLobbyTests
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Play.Do("press Escape", "click Resume", "axis Vertical 1 0.5");
         Assert.True(ui.g_gameView.activeSelf);
+        var miniMap = Object.FindObjectOfType<JoinGame>().camera;
+        Assert.True(miniMap.gameObject.activeSelf && !miniMap.locked);
         Assert.True(Camera.main.GetComponent<MouseScript>().enabled && Camera.main.GetComponentInChildren<Gun>().enabled && me.GetComponent<Powers>().enabled);
         Assert.NotEqual(at.z, me.transform.position.z, 1);
         Play.NoErrors();
