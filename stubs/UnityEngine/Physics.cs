@@ -311,11 +311,19 @@ namespace UnityEngine
         [NonSerialized] Vector3 destinationPoint;
         public Vector3 velocity;
         public bool SetDestination(Vector3 target) { destinationPoint = target; hasPath = true; return true; }
-        public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
+        public void ResetPath() { hasPath = false; }
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
         internal void Walk(float dt)
         {
-            if (!hasPath) return;
+            if (!hasPath)
+            {
+                // with no path the agent brakes at its acceleration along the way it was going
+                float v = velocity.magnitude, slowed = Math.Max(0, v - acceleration * dt);
+                if (v <= 0) return;
+                transform.position += velocity.normalized * ((v + slowed) / 2 * dt);
+                velocity = velocity.normalized * slowed;
+                return;
+            }
             Vector3 to = Flat(destinationPoint - transform.position);
             float left = to.magnitude - stoppingDistance;
             if (left <= 0.001f) { velocity = Vector3.zero; return; }
