@@ -47,6 +47,7 @@ namespace Example
   hold KEY SECONDS          hold a key for that long, then release it (one more frame for the release);
                             KEY+KEY... holds several at once (hold N+I+C+K 0.1)
   press KEY                 one frame down, one frame up
+  down KEY / up KEY         hold a key down until `up` (KEY+KEY... as for hold; then one frame each)
                             KEY: a key (Space, Escape, Tab, P, T, Alpha1 or 1...), a button (Interaction,
                             Crouch, Sprint, Powers, Teleport) or a mouse button (Mouse0 fires, Mouse1 aims)
   axis NAME VALUE [SECONDS] set Horizontal/Vertical/MouseX/MouseY (held until changed, or for SECONDS)
@@ -59,6 +60,10 @@ namespace Example
                             another player joins the room (then one frame); with a team it picks it, with
                             a class too it is ready, and it spawns when the match runs (at once if it does).
                             NAME of a player already in the room (or #ID, as `show` lists them) picks for it
+  move NAME X Y Z           that player's client moves its player there (then one frame)
+  hit NAME TARGET DAMAGE    that player's gun hits TARGET: a player by name, RedBase or BlueBase (then one frame)
+  rematch NAME              that player clicks Rematch on its game-over screen (again: withdraws the vote)
+  disconnect                this peer leaves the voice network (its client loses its proxy; then one frame)
   log [N]                   the last N log lines (default 10)
   quit                      stop";
 
@@ -85,6 +90,17 @@ namespace Example
                     case "slide": Slide(t, o); break;
                     case "hold": Hold(t, o); break;
                     case "press": Press(t, o); break;
+                    case "down": case "up":
+                        Need(t, 2, cmd + " KEY[+KEY...]");
+                        foreach (string k in t[1].Split('+').Select(Key).ToList()) { if (cmd == "down") Host.Hold(k); else Host.Release(k); }
+                        Host.Step();
+                        break;
+                    case "disconnect":
+                        bool on = Network.isServer || Network.isClient;
+                        Network.Disconnect();
+                        Host.Step();
+                        o.WriteLine(on ? "left the voice network" : "not on the voice network");
+                        break;
                     case "axis": Axis(t, o); break;
                     case "mouse":
                         Need(t, 3, "mouse DX DY");
@@ -101,6 +117,9 @@ namespace Example
                         Host.Step();
                         break;
                     case "addplayer": AddPlayer(t, o); break;
+                    case "move": MoveAs(t, o); break;
+                    case "hit": HitAs(t, o); break;
+                    case "rematch": RematchAs(t, o); break;
                     case "log":
                         int n = t.Length > 1 ? (int)Num(t[1]) : 10;
                         foreach (string l in Host.Log.Skip(Math.Max(0, Host.Log.Count - n))) o.WriteLine(l);
@@ -111,6 +130,8 @@ namespace Example
             catch (UsageException e) { o.WriteLine("usage: " + e.Message); }
             catch (Exception e) { o.WriteLine("error: " + e.GetType().Name + ": " + e.Message); }
             SpawnWaitingPlayers(o);
+            var gameUi = UnityEngine.Object.FindObjectOfType<Ui>();
+            if (gameUi == null || Field(gameUi, "g_currentScreen") != (object)gameUi.g_gameOverDisplay) rematchVotes.Clear();
             return true;
         }
 
@@ -344,6 +365,94 @@ namespace Example
             Host.Step();
         }
 
+        // another player in the room (not you) and its player in play, or null with the reason written
+        static PlayerController PlayedBy(string name, TextWriter o, out PhotonPlayer p)
+        {
+            p = PhotonNetwork.inRoom ? PhotonNetwork.playerList.FirstOrDefault(x => x.name == name || "#" + x.ID == name) : null;
+            if (p == null) { o.WriteLine("no player " + name + " in the room"); return null; }
+            if (p == PhotonNetwork.player) { o.WriteLine(name + " is you: play your own moves with the other commands"); return null; }
+            if (!Started()) { o.WriteLine("not in a match: the game has not started"); return null; }
+            var who = p;
+            var pc = UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x.myPhotonView != null && x.myPhotonView.owner == who);
+            if (pc == null) o.WriteLine(name + " has no player in play");
+            return pc;
+        }
+
+        static void MoveAs(string[] t, TextWriter o)
+        {
+            Need(t, 5, "move NAME X Y Z");
+            var to = new Vector3(Num(t[2]), Num(t[3]), Num(t[4]));
+            PhotonPlayer p;
+            var pc = PlayedBy(t[1], o, out p);
+            if (pc == null) return;
+            var was = PointsAt(pc);
+            Host.AsPlayer(p, () => pc.transform.position = to);
+            Host.SendNow(pc.myPhotonView);
+            var now = PointsAt(pc);
+            foreach (var cp in was.Except(now)) OnPointAs(p, pc, cp, "OnTriggerExit");
+            foreach (var cp in now.Except(was)) OnPointAs(p, pc, cp, "OnTriggerEnter");
+            Host.Step();
+            o.WriteLine(p.name + " moved to " + V(to) + (now.Count > 0 ? ", in " + string.Join(", ", now.Select(cp => cp.name)) : ""));
+        }
+
+        static List<CapturePoint> PointsAt(PlayerController pc)
+        {
+            var body = pc.GetComponent<CapsuleCollider>();
+            return Physics.OverlapSphere(pc.transform.position, body != null ? body.radius : 0.5f)
+                .Select(c => c.GetComponent<CapturePoint>()).Where(c => c != null).Distinct().ToList();
+        }
+
+        // that player's client's copy of the point sees its own player come in or go out (its LocalPlayer and inRoom)
+        static void OnPointAs(PhotonPlayer p, PlayerController pc, CapturePoint cp, string message)
+        {
+            object own = Make.Get(cp, "LocalPlayer");
+            bool ownIn = cp.inRoom;
+            Make.Set(cp, "LocalPlayer", pc);
+            cp.inRoom = message == "OnTriggerExit";
+            try { Host.AsPlayer(p, () => Engine.Invoke(cp, message, new object[] { pc.GetComponent<CapsuleCollider>() })); }
+            finally { Make.Set(cp, "LocalPlayer", own); cp.inRoom = ownIn; }
+        }
+
+        // what Gun sends when that player's shot hits a player or a base
+        static void HitAs(string[] t, TextWriter o)
+        {
+            Need(t, 4, "hit NAME TARGET DAMAGE");
+            float damage = Num(t[3]);
+            PhotonPlayer p;
+            var shooter = PlayedBy(t[1], o, out p);
+            if (shooter == null) return;
+            var victim = UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x.myPhotonView != null && x.myPhotonView.owner != null && x.myPhotonView.owner.name == t[2]);
+            var rivalBase = UnityEngine.Object.FindObjectsOfType<BaseScript>().FirstOrDefault(b => string.Equals(b.name, t[2], StringComparison.OrdinalIgnoreCase));
+            if (victim == null && rivalBase == null) { o.WriteLine("unknown target " + t[2] + ": a player in play, RedBase or BlueBase"); return; }
+            Host.AsPlayer(p, () =>
+            {
+                if (victim != null)
+                {
+                    victim.myPhotonView.RPC("MoveCameratoKiller", PhotonTargets.All, shooter.myPhotonView.instantiationId, p);
+                    victim.myPhotonView.RPC("damaged", PhotonTargets.All, damage, p.Team, true, victim.transform.position, shooter.transform.rotation);
+                }
+                else rivalBase.GetComponent<PhotonView>().RPC("EnemyDamage", PhotonTargets.All, (int)damage, p.Team);
+            });
+            Host.Step();
+            o.WriteLine(p.name + " hit " + (victim != null ? victim.myPhotonView.owner.name : rivalBase.name) + " for " + F(damage));
+        }
+
+        // each other player's own Rematch button: Ui.Rematch flips its vote and tells the master
+        static readonly HashSet<PhotonPlayer> rematchVotes = new HashSet<PhotonPlayer>();
+        static void RematchAs(string[] t, TextWriter o)
+        {
+            Need(t, 2, "rematch NAME");
+            PhotonPlayer p;
+            if (PlayedBy(t[1], o, out p) == null) return;
+            var ui = UnityEngine.Object.FindObjectOfType<Ui>();
+            if (Field(ui, "g_currentScreen") != (object)ui.g_gameOverDisplay) { o.WriteLine("the match is not over: no Rematch button"); return; }
+            bool vote = rematchVotes.Add(p);
+            if (!vote) rematchVotes.Remove(p);
+            Host.AsPlayer(p, () => ui.GetComponent<PhotonView>().RPC("rematch", PhotonTargets.MasterClient, vote));
+            o.WriteLine(p.name + (vote ? " voted for the rematch" : " withdrew its rematch vote"));
+            Host.Step();
+        }
+
         static bool Started()
         {
             var gm = GameManager.instance;
@@ -487,6 +596,25 @@ namespace Example
             section("Photon", () => ShowPhoton(s));
             section("Players", () => ShowPlayers(s));
             section("World", () => ShowWorld(s));
+            section("Minimap", () =>
+            {
+                var join = UnityEngine.Object.FindObjectOfType<JoinGame>();
+                var map = join != null ? join.camera : null;
+                if (map == null) return;
+                var main = Camera.main;
+                var hidden = All<PlayerController>().Where(pc => pc.tag != null && !pc.tag.activeSelf).Select(pc => pc.myPhotonView.owner != null ? pc.myPhotonView.owner.name : pc.name).ToList();
+                s.AppendLine("Minimap: " + (map.isActiveAndEnabled ? "on" : "off") + " at " + V(map.transform.position) + " yaw " + F(map.transform.eulerAngles.y)
+                    + (main != null ? " (main camera at " + V(main.transform.position) + " yaw " + F(main.transform.eulerAngles.y) + "), depth " + F(map.GetComponent<Camera>().depth) + " over " + F(main.depth) : "")
+                    + ", tags hidden: " + (hidden.Count > 0 ? string.Join(", ", hidden) : "none"));
+            });
+            section("Voice network", () =>
+            {
+                var parts = new List<string>();
+                if (Network.isServer) parts.Add("server running (" + Network.connections.Length + " clients)");
+                if (Network.isClient) parts.Add("client #" + Network.player + " connected");
+                var proxies = All<VoiceChatNetworkProxy>().Select(x => x.name + " #" + x.NetworkId + (x.IsLocal ? " (yours)" : "")).ToList();
+                s.AppendLine("Voice network: " + (parts.Count > 0 ? string.Join(" and ", parts) : "off") + (proxies.Count > 0 ? ", proxies: " + string.Join(", ", proxies) : ""));
+            });
             section("Sound", () =>
             {
                 var playing = AkSoundEngine.PostedEvents.Where(e => e.IsPlaying).Select(e => e.Name + " on " + e.Target.name).ToList();

@@ -92,7 +92,7 @@ namespace Example
             var check = Panel("ReadyCheck", s, typeof(PhotonView)).AddComponent<PlayerCanStartTheGame>();
             check.g_fadeObject = fade;
             check.g_gameStartTimer = startTimer;
-            var ready = Make.Button("Ready", s, null, "Ready");
+            var ready = MenuScenes.LookedButton("Ready", s, null, "Ready");
             ready.gameObject.AddComponent<StartButton>();
             ready.interactable = false;
             var caption = ready.transform.GetChild(0).GetComponent<Text>();

@@ -34,11 +34,6 @@ public class MenuAndLobbyTests
         Play.Do("wait 0.2");
     }
 
-    static void AnnVotesRematch()
-    {
-        Host.AsPlayer(Other("Ann"), () => TheUi.GetComponent<PhotonView>().RPC("rematch", PhotonTargets.MasterClient, true));
-    }
-
     // ---- one test per job ----
 
     [Fact]
@@ -174,7 +169,7 @@ public class MenuAndLobbyTests
         Assert.True(ui.g_gameOverDisplay.activeSelf);
         Assert.False(Play.Local.enabled);
         Play.Do("click Rematch");
-        AnnVotesRematch();
+        Play.Do("rematch Ann");
         Play.Do("wait 0.2");
         Assert.False(ui.g_gameOverDisplay.activeSelf);
         Assert.True(ui.g_gameView.activeSelf && ui.restartTimer.activeSelf);
@@ -329,7 +324,7 @@ public class MenuAndLobbyTests
         Play.Do("click Rematch", "wait 0.2");
         Assert.True(ui.g_gameOverDisplay.activeSelf);
         Play.Do("click Rematch");
-        AnnVotesRematch();
+        Play.Do("rematch Ann");
         Play.Do("wait 0.2");
         Assert.True(ui.g_gameOverDisplay.activeSelf);
         Play.Do("click Rematch", "wait 0.2");

@@ -36,8 +36,8 @@ public class PiecesTests
         Host.Step();
         float after = Vector3.Distance(al.transform.position, bob.transform.position);
         Assert.InRange(after, before * 0.9f, before * 0.97f);
-        Host.Run(3);
-        Assert.True(Vector3.Distance(al.transform.position, bob.transform.position) < 1);
+        Host.Run(2);                                                  // then holds the pose its own client sends
+        Assert.Equal(after, Vector3.Distance(al.transform.position, bob.transform.position), 1);
         Play.NoErrors();
     }
 

@@ -28,11 +28,7 @@ public class WorldTests
     // moves another player as its client does: its copy takes the pose its owner sends
     static void Move(PlayerController p, Vector3 to)
     {
-        var view = p.GetComponent<PhotonView>();
-        p.transform.position = to;
-        var sent = new PhotonStream(true, null);
-        foreach (var c in view.ObservedComponents) Engine.Invoke(c, "OnPhotonSerializeView", new object[] { sent, null });
-        Host.ReadStream(view, sent);
+        Play.Do(string.Format(CultureInfo.InvariantCulture, "move {0} {1} {2} {3}", p.myPhotonView.owner.name, to.x, to.y, to.z));
     }
 
     // steers the local player to (x, z) with the movement axes

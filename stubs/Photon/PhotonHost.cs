@@ -27,6 +27,12 @@ namespace UnityEngine
             PhotonNetwork.RunAs(player, action);
         }
 
+        /// <summary>The view's owner's client writes it now and this client's copy reads what it wrote, as at a network tick.</summary>
+        public static void SendNow(PhotonView view)
+        {
+            if (view != null && PhotonNetwork.inRoom) PhotonNetwork.WriteAsOwner(view);
+        }
+
         /// <summary>Delivers what a view wrote (e.g. view.LastWritten) to the observed components of a copy,
         /// as a reading stream.</summary>
         public static void ReadStream(PhotonView into, PhotonStream written)

@@ -104,7 +104,19 @@ public static class PhotonNetwork
         views.RemoveAll(v => v == null);
         if (current == null || offline) return;
         foreach (var v in views.ToArray())
-            if (v != null && !v.removed && v.gameObject.activeInHierarchy && v.isMine) v.WriteObserved();
+        {
+            if (v == null || v.removed || !v.gameObject.activeInHierarchy) continue;
+            if (v.isMine) { v.WriteObserved(); continue; }
+            // a view of another player in the room: its client writes, and this client's copy reads what it wrote
+            if (v.owner != null && current.players.Contains(v.owner)) WriteAsOwner(v);
+        }
+    }
+
+    internal static void WriteAsOwner(PhotonView v)
+    {
+        var owner = v.owner;
+        RunAs(owner, v.WriteObserved);
+        if (v != null && v.LastWritten != null) v.CallObserved(new PhotonStream(false, v.LastWritten.ToArray()), owner);
     }
 
     // ---- players ----
