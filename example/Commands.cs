@@ -130,8 +130,7 @@ namespace Example
             catch (UsageException e) { o.WriteLine("usage: " + e.Message); }
             catch (Exception e) { o.WriteLine("error: " + e.GetType().Name + ": " + e.Message); }
             SpawnWaitingPlayers(o);
-            var gameUi = UnityEngine.Object.FindObjectOfType<Ui>();
-            if (gameUi == null || Field(gameUi, "g_currentScreen") != (object)gameUi.g_gameOverDisplay) rematchVotes.Clear();
+            if (!AtGameOver(UnityEngine.Object.FindObjectOfType<Ui>())) rematchVotes.Clear();
             return true;
         }
 
@@ -372,11 +371,18 @@ namespace Example
             if (p == null) { o.WriteLine("no player " + name + " in the room"); return null; }
             if (p == PhotonNetwork.player) { o.WriteLine(name + " is you: play your own moves with the other commands"); return null; }
             if (!Started()) { o.WriteLine("not in a match: the game has not started"); return null; }
-            var who = p;
-            var pc = UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x.myPhotonView != null && x.myPhotonView.owner == who);
+            var pc = PlayerOf(p);
             if (pc == null) o.WriteLine(name + " has no player in play");
             return pc;
         }
+
+        // that player's own player in play, if any
+        static PlayerController PlayerOf(PhotonPlayer p)
+        {
+            return p == null ? null : UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x.myPhotonView != null && x.myPhotonView.owner == p);
+        }
+
+        static bool AtGameOver(Ui ui) { return ui != null && Field(ui, "g_currentScreen") == (object)ui.g_gameOverDisplay; }
 
         static void MoveAs(string[] t, TextWriter o)
         {
@@ -421,7 +427,7 @@ namespace Example
             PhotonPlayer p;
             var shooter = PlayedBy(t[1], o, out p);
             if (shooter == null) return;
-            var victim = UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x.myPhotonView != null && x.myPhotonView.owner != null && x.myPhotonView.owner.name == t[2]);
+            var victim = PlayerOf(PhotonNetwork.playerList.FirstOrDefault(x => x.name == t[2]));
             var rivalBase = UnityEngine.Object.FindObjectsOfType<BaseScript>().FirstOrDefault(b => string.Equals(b.name, t[2], StringComparison.OrdinalIgnoreCase));
             if (victim == null && rivalBase == null) { o.WriteLine("unknown target " + t[2] + ": a player in play, RedBase or BlueBase"); return; }
             Host.AsPlayer(p, () =>
@@ -445,7 +451,7 @@ namespace Example
             PhotonPlayer p;
             if (PlayedBy(t[1], o, out p) == null) return;
             var ui = UnityEngine.Object.FindObjectOfType<Ui>();
-            if (Field(ui, "g_currentScreen") != (object)ui.g_gameOverDisplay) { o.WriteLine("the match is not over: no Rematch button"); return; }
+            if (!AtGameOver(ui)) { o.WriteLine("the match is not over: no Rematch button"); return; }
             bool vote = rematchVotes.Add(p);
             if (!vote) rematchVotes.Remove(p);
             Host.AsPlayer(p, () => ui.GetComponent<PhotonView>().RPC("rematch", PhotonTargets.MasterClient, vote));
@@ -470,8 +476,7 @@ namespace Example
                 if (!PhotonNetwork.playerList.Contains(r.player)) { remotes.Remove(r); continue; }
                 if (r.spawned) continue;
                 r.spawned = true;
-                bool alive = UnityEngine.Object.FindObjectsOfType<PlayerController>().Any(pc => pc.myPhotonView != null && pc.myPhotonView.owner == r.player);
-                if (alive) { o.WriteLine(r.player.name + " is in play already"); continue; }
+                if (PlayerOf(r.player) != null) { o.WriteLine(r.player.name + " is in play already"); continue; }
                 var go = SpawnAs(r.player, r.red, r.power);
                 o.WriteLine(go != null ? r.player.name + " spawned (" + (r.red ? "red" : "blue") + ", " + Class(r.power) + ")" : "could not spawn " + r.player.name);
             }

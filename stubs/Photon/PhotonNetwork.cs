@@ -106,9 +106,9 @@ public static class PhotonNetwork
         foreach (var v in views.ToArray())
         {
             if (v == null || v.removed || !v.gameObject.activeInHierarchy) continue;
-            if (v.isMine) { v.WriteObserved(); continue; }
+            if (v.isMine) v.WriteObserved();
             // a view of another player in the room: its client writes, and this client's copy reads what it wrote
-            if (v.owner != null && current.players.Contains(v.owner)) WriteAsOwner(v);
+            else if (v.owner != null) WriteAsOwner(v);
         }
     }
 
