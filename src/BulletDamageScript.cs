@@ -24,6 +24,9 @@ public class BulletDamageScript : MonoBehaviour
 
     void OnCollisionEnter(Collision c)
     {
+        // Only the bullet's owner sends the damage and the removal, so they arrive once.
+        if (!GetComponent<PhotonView>().isMine)
+            return;
         if (c.gameObject.tag == "Player" || c.gameObject.tag == "Enemy")
         {
             // The hit object must carry a PhotonView with a "damaged" RPC taking (float, bool).
@@ -36,6 +39,8 @@ public class BulletDamageScript : MonoBehaviour
 
     void OnTriggerEnter(Collider c)
     {
+		if (!GetComponent<PhotonView>().isMine)
+			return;
 		if (c.gameObject.tag == "Player" || c.gameObject.tag == "Enemy") 
 		{
 			// For triggers the bullet survives unless it is allowed to damage players.
@@ -49,8 +54,9 @@ public class BulletDamageScript : MonoBehaviour
     [RPC]
     void DestroyBullet()
     {
-        // The bullet hole is network-instantiated from each client that receives this RPC.
-        PhotonNetwork.Instantiate("bulletHole", gameObject.transform.position, gameObject.transform.rotation, 0);
+        // The bullet hole is network-instantiated once, by the bullet's owner.
+        if (GetComponent<PhotonView>().isMine)
+            PhotonNetwork.Instantiate("bulletHole", gameObject.transform.position, gameObject.transform.rotation, 0);
         Destroy(gameObject);
     }
 }

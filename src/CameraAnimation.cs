@@ -26,6 +26,7 @@ public class CameraAnimation : MonoBehaviour {
 		// Expects the PlayerController two levels above this transform.
 		player = transform.parent.transform.parent.GetComponent<PlayerController> ();
 		gunP = GetComponent<Gun> ();
+		v_partentLastPos = player.transform.position;
 	}
 	
 	// Update is called once per frame
@@ -35,12 +36,12 @@ public class CameraAnimation : MonoBehaviour {
 		yMov = Input.GetAxis ("Vertical");
 
 
-		// && binds tighter than ||, so any vertical input bobs even when not grounded.
+		// Bobs only on the ground and with movement input.
 		if (player.IsGrounded() 
-				   && xMov != 0 || yMov != 0) 
+				   && (xMov != 0 || yMov != 0)) 
 		{
 			// The step counter grows with distance moved, so bob speed follows movement speed.
-			f_headBobStepCounter += Vector3.Distance(v_partentLastPos, gunP.transform.position) * f_headBobSpeed;
+			f_headBobStepCounter += Vector3.Distance(v_partentLastPos, player.transform.position) * f_headBobSpeed;
 
 			Vector3 pos = new Vector3 (
 								Mathf.Sin (f_headBobStepCounter) * f_hbAmountX * 1,

@@ -33,8 +33,7 @@ public class CameraTransfer : MonoBehaviour
     {
         gameObject.transform.position = GameManager.instance.findRandomTeamCheckPoint(PhotonNetwork.player.Team).position;
 
-        // An all-zero quaternion is not a valid rotation; it is applied as given.
-        gameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        gameObject.transform.localRotation = Quaternion.identity;
         gameObject.GetComponent<MouseScript>().ResetForRespawn();
         // The player spawns 0.1 s later through the player() method, after the camera reset.
         Invoke("player", 0.1f);
@@ -54,14 +53,14 @@ public class CameraTransfer : MonoBehaviour
         // The spawn checkpoint is picked again, so it can differ from the camera's.
         GameObject player = PhotonNetwork.Instantiate("Player", 
             GameManager.instance.findRandomTeamCheckPoint(PhotonNetwork.player.Team).position, 
-				new Quaternion(0, 0, 0, 0), 0);
+				Quaternion.identity, 0);
 
         // The minimap is refreshed after the new player exists.
         mMap.refresh();
 
         if (PhotonNetwork.player.Team)
         {
-            player.transform.rotation = new Quaternion(player.transform.rotation.x, 0, player.transform.rotation.z, 0);
+            player.transform.rotation = Quaternion.Euler(player.transform.eulerAngles.x, 0, player.transform.eulerAngles.z);
             player.transform.Rotate(0, 180, 0);
         }
 

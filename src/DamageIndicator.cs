@@ -27,8 +27,8 @@ public class DamageIndicator : MonoBehaviour {
 
 			timer += Time.deltaTime;
 
-			// The fade is restarted every frame while hit.
-			GetComponent<UnityEngine.UI.Image>().CrossFadeAlpha(0, maxTime, false);
+			// The fade is restarted every frame while hit, over the time left, so it ends at maxTime.
+			GetComponent<UnityEngine.UI.Image>().CrossFadeAlpha(0, maxTime - timer, false);
 
 		}
 	}

@@ -228,7 +228,7 @@ public class Gun : AudioMaster
         }
         else if (f_shotDelayTimer <= 0 && shootingTimer < shootingTime && !gunOverHeating)
         {
-            shootingTimer += rateOfFire;
+            shootingTimer = Mathf.Min(shootingTimer + rateOfFire * Time.deltaTime, shootingTime);
         }
 
         // Clears mp_bimActive two seconds after something else sets it.

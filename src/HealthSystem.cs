@@ -171,7 +171,7 @@ public class HealthSystem : AudioMaster
                 }
                 if (ui.shieldValue != null)
                 {
-                    if (ui.healthValue.activeSelf && ui.g_gameView.activeSelf)
+                    if (ui.shieldValue.activeSelf && ui.g_gameView.activeSelf)
                         ui.shieldValue.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount = (currentSheildValue / maxSheildValue);
                 }
             }
@@ -202,7 +202,7 @@ public class HealthSystem : AudioMaster
             //regnerating the sheild but present a delay in ergernartion
             if (hitDelayTimer <= 0 && currentSheildValue < maxSheildValue && !death)//regeneration needs to be constant regardless of the sheild target being ready.
             {
-                currentSheildValue += sheildRegenRate;
+                currentSheildValue += sheildRegenRate * Time.deltaTime;
 
             }
 
@@ -279,7 +279,7 @@ public class HealthSystem : AudioMaster
                                 {
                                     playerIsDead = true;
                                     pWhoKilledYou.myPhotonView.RPC("ScoreManager", PhotonTargets.MasterClient, false, true, false, false, killedBy);
-                                    pWhoKilledYou.myPhotonView.RPC("StartKillStreak", PhotonTargets.MasterClient, playerIsDead, 5.0f);//send it to presonWhoKilledU
+                                    pWhoKilledYou.myPhotonView.RPC("StartKillStreak", PhotonTargets.All, playerIsDead, 5.0f);//send it to presonWhoKilledU
                                 }
 
                                 t += Time.deltaTime * (Time.timeScale / 2.0f);
@@ -408,6 +408,7 @@ public class HealthSystem : AudioMaster
                         break;
 
                     case unitType.enemyType:
+                        players = FindObjectsOfType<PlayerController>();
                         foreach (PlayerController item in players)
                         {
                             if (item.myPhotonView.instantiationId == IDkiller && item.isAlive && !playerIsDead)

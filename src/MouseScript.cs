@@ -55,16 +55,16 @@ public class MouseScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Team decides the starting yaw, 180 for true and 0 for false, though Update overwrites
-	/// currentyRotation from yRotation every frame.
+	/// Team decides the starting yaw, 180 for true and 0 for false; Update copies yRotation into
+	/// currentyRotation every frame.
 	/// </summary>
 	void Start () {
 		standingPos = heightOffSet;
 		if (PhotonNetwork.player.Team == true){
-			currentyRotation = 180;
+			yRotation = 180;
 		}
 		else if (PhotonNetwork.player.Team == false){
-			currentyRotation = 0;
+			yRotation = 0;
 		}
 		mBlur = GetComponent<MotionBlur>();
 		fEye = GetComponent<Fisheye>();
@@ -306,8 +306,7 @@ public class MouseScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Restores an unzoomed state; sensitivity goes to a fixed 5 rather than
-	/// lookSensitivityDefault.
+	/// Restores an unzoomed state and the sensitivity the slider set.
 	/// </summary>
 	public void ResetMouseZoom()
 	{
@@ -319,7 +318,7 @@ public class MouseScript : MonoBehaviour {
 			{
 				FindObjectOfType<Ui>().g_scope.SetActive(false);
 			}
-		lookSensitivity = 5f;
+		lookSensitivity = lookSensitivityDefault;
 		racioZoom = 1;
 		// Copies the old angle before it is set to 60, so the target keeps a sniper 15 if one was
 		// active.
@@ -405,7 +404,7 @@ public class MouseScript : MonoBehaviour {
 		else if (PhotonNetwork.player.Team == false){
 			currentyRotation = 0;
 		}
-		yRotation = 0;
+		yRotation = currentyRotation;
 		xRotation = 0;
 		currentxRotation = 0;
 		yRotationVe = 0;

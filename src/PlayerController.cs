@@ -375,6 +375,10 @@ public class PlayerController : MonoBehaviour
                 dv.y = rBody.velocity.y;
             }
         }
+        else
+        {
+            dv.y = rBody.velocity.y;
+        }
          
         // Converts the local move vector to world space using the player's facing.
         rBody.velocity = transform.TransformDirection(dv);
@@ -488,7 +492,7 @@ public class PlayerController : MonoBehaviour
                 // 1.5 seconds.
                 speed = 0;
                 FindObjectOfType<Ui>().freeze.gameObject.SetActive(true);
-                if(Camera.main.GetComponentInChildren<Gun>().isActiveAndEnabled == true)
+                if(Camera.main.GetComponentInChildren<Gun>() != null && Camera.main.GetComponentInChildren<Gun>().isActiveAndEnabled == true)
                 {
                     Camera.main.GetComponentInChildren<Gun>().enabled = false;
                 }

@@ -41,6 +41,7 @@ public class Powers : AudioMaster
     public bool b_isHit;
     private GameObject theBeam;
     private RaycastHit hit;
+    PhotonView laserTarget;             //what the beam last hit, so a target resting in it is hit once
     Gun gunOfPlayer;
 
     //PhotonView
@@ -206,12 +207,13 @@ public class Powers : AudioMaster
             RaycastHit hit;
             // Hit range grows with INT: with laserDistance 40, size increase 5 and intValue 2, the
             // ray reaches 50, though the drawn beam still ends at 40.
-            if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, laserDistance + powerSizeIncrease * intValue, FindObjectOfType<Gun>().layerMask))
+            if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, laserDistance + powerSizeIncrease * intValue, FindObjectOfType<Gun>().layerMask) && hit.collider.gameObject.GetComponentInParent<PhotonView>() != laserTarget)
             {
+                laserTarget = hit.collider.gameObject.GetComponentInParent<PhotonView>();
                 if (hit.collider.tag == "Enemy")
                 {
-                    // Runs every frame the ray touches a target, so the RPC is sent once per frame
-                    // rather than once per activation.
+                    // Runs when the ray comes onto a target, so the RPC is sent once while the beam
+                    // rests on it.
                     hit.collider.gameObject.GetComponentInParent<PhotonView>().RPC("MoveCameratoKiller", PhotonTargets.All, FindObjectOfType<MouseScript>().player.myPhotonView.instantiationId, player);
                     hit.collider.gameObject.GetComponentInParent<PhotonView>().RPC("HeadShot", PhotonTargets.All, PhotonNetwork.player.Team);
 
@@ -329,8 +331,8 @@ public class Powers : AudioMaster
             }
         }
 
-        // Releasing the button fires the teleport. The trail RPC is sent even if Teleport does
-        // nothing while stunned.
+        // Releasing the button fires the teleport. The trail RPC is sent only when Teleport can
+        // start, not while stunned.
         if (Input.GetButtonUp("Teleport") && teleportcooldownTimer <= 0 && !(FindObjectOfType<Gun>().aiming))
         {
             PlayEvent("Play_SFX_TP");
@@ -338,7 +340,8 @@ public class Powers : AudioMaster
             {
                 Destroy(g_instanceOfGizmo);
             }
-            myPhotonView.RPC("TrailRendererEnabler", PhotonTargets.All, true);
+            if (!GetComponent<PlayerController>().stunned)
+                myPhotonView.RPC("TrailRendererEnabler", PhotonTargets.All, true);
             Teleport();
             // Cooldown starts only if a teleport began; INT shortens it, e.g. 3 - 0.5 * 2 = 2
             // seconds. With a high intValue it can go to zero or below.
@@ -418,7 +421,7 @@ public class Powers : AudioMaster
                 {
                     newPosition = new Vector3(hit.point.x - directionBetweenPoints.x, hit.point.y - directionBetweenPoints.y * 4.5f, hit.point.z - directionBetweenPoints.z);
                 }
-                else if (directionBetweenPoints.y >= 0.52f)
+                else if (directionBetweenPoints.y > 0.5f)
                 {
                     newPosition = new Vector3(hit.point.x - directionBetweenPoints.x, hit.point.y - directionBetweenPoints.y * 2, hit.point.z - directionBetweenPoints.z);
                 }
@@ -434,7 +437,7 @@ public class Powers : AudioMaster
                 startPosition = gameObject.transform.position;
                 // With no hit, travel is the full teleportDistance along the camera forward, with
                 // a pitch-based height adjustment.
-                Vector3 directionBetweenPoints = ((Camera.main.transform.forward * teleportDistance * 2) - Camera.main.transform.position).normalized;
+                Vector3 directionBetweenPoints = ((Camera.main.transform.position + Camera.main.transform.forward * teleportDistance * 2) - Camera.main.transform.position).normalized;
                 newPosition = startPosition + Camera.main.transform.forward * teleportDistance;
                 if (directionBetweenPoints.y <= 0)
                 {
@@ -466,6 +469,7 @@ public class Powers : AudioMaster
     void Laser()
     {
         b_laserUsed = true;
+        laserTarget = null;
         // The beam is parented to the player so it is cleaned up with them; Update moves it each
         // frame.
         theBeam = PhotonNetwork.Instantiate("TheBeam", gunOfPlayer.bulletSpawner.transform.position, Camera.main.transform.rotation, 0);

@@ -51,9 +51,8 @@ public class Tag : MonoBehaviour
 
     void Update()
     {
-        // Needs a HealthSystem in a parent, so this only works once the marker is parented to a
-        // player.
-        if (GetComponentInParent<HealthSystem>().death == true)
+        // Only once the marker is parented to a player is there a HealthSystem to read.
+        if (GetComponentInParent<HealthSystem>() != null && GetComponentInParent<HealthSystem>().death == true)
         {
             // Sent every frame while the owner is dead.
             myPhotonView.RPC("Enabler", PhotonTargets.All, false);

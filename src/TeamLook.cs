@@ -54,7 +54,7 @@ public class TeamLook : MonoBehaviour
             if (GetComponentInParent<PlayerController>().initialised == true)
             {
                 // This read is always overwritten below.
-                mat = GetComponent<SkinnedMeshRenderer>().materials;
+                mat = GetComponent<SkinnedMeshRenderer>().sharedMaterials;
 
                 // Any team other than Red, None included, gets the blue look.
                 if (GetComponentInParent<PlayerController>().curTeam == Team.Red)

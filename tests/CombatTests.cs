@@ -73,8 +73,12 @@ public class CombatTests
         Host.Release("Mouse1");
         Play.Do("wait 0.5");
         Assert.Equal(60, Camera.main.fieldOfView, 0);
-        Play.Do("press Escape", "slide Sensitivity 2", "press Escape");
+        Play.Do("press Space", "wait 0.25", "press Escape", "wait 1.5");
+        Assert.InRange(bob.transform.position.y, 1, 1.2f);              // paused in the air: still falls
+        Play.Do("slide Sensitivity 2", "press Escape");
         Assert.Equal(2, Mouse.lookSensitivity);
+        Play.Do("press P", "wait 3.2", "press R", "wait 0.5");
+        Assert.Equal(2, Mouse.lookSensitivity);                      // kept through the respawn
         Play.NoErrors();
     }
 
@@ -83,21 +87,28 @@ public class CombatTests
     {
         Play.Menu();
         Transform head = null;
+        GameObject player = null;
         Host.Build(() =>
         {
-            var player = Make.Obj("Player", null, typeof(PhotonView));
-            player.AddComponent<PlayerController>().enabled = false;
+            var ground = Make.Obj("Ground");
+            ground.layer = Settings.LevelGeo;
+            Make.Collider<BoxCollider>(ground, Vector3.zero).size = new Vector3(50, 0.2f, 50);
+            player = Make.Obj("Player", null, typeof(PhotonView));
+            var pc = player.AddComponent<PlayerController>();
+            pc.enabled = false;
+            pc.jumpSphereRadius = 0.5f;
+            Make.Set(pc, "myMask", 1 << Settings.LevelGeo);
             head = Make.Obj("Head", Make.Obj("Body", player.transform).transform, new Vector3(0, 1, 0)).transform;
             head.gameObject.AddComponent<Gun>().enabled = false;
             head.gameObject.AddComponent<CameraAnimation>();
         });
         Play.Do("wait 0.5");
         Assert.Equal(new Vector3(0, 1, 0), head.localPosition);
-        Play.Do("axis Vertical 1 0.5");
+        Play.Do("axis Vertical 1");
         Vector3 a = head.localPosition;
-        Play.Do("axis Vertical 1 0.3");
+        for (int i = 0; i < 40; i++) { player.transform.position += new Vector3(0, 0, 0.2f); Host.Step(); if (i == 19) a = head.localPosition; }
         Assert.NotEqual(new Vector3(0, 1, 0), a);
-        Assert.NotEqual(a, head.localPosition);
+        Assert.NotEqual(a, head.localPosition);                      // bobs with the distance walked
         Play.NoErrors();
     }
 
@@ -155,6 +166,7 @@ public class CombatTests
         Assert.False(Mouse.enabled);
         Assert.False(Gun.enabled);
         Assert.Equal(1, Owner("Eve").Kills);
+        Assert.Equal(1, Make.Get(Play.Player("Eve").GetComponent<HealthSystem>(), "numberOfKillsinRow"));   // her kill streak
         Assert.StartsWith("Respawn Time: ", Ui.outputScreen.GetComponent<Text>().text);
         Play.Do("press R");
         Assert.True(bob != null);                                   // not before the respawn time
@@ -201,6 +213,22 @@ public class CombatTests
         Play.Do("wait 3.5");
         Assert.True(wall == null);
         Assert.Equal(1, Count("wall shield out RED"));
+
+        Mouse.xRotation = 0;                                         // nothing in range: the level aim keeps the height
+        float y = bob.transform.position.y;
+        Host.Hold("Teleport");
+        Play.Do("wait 0.1");
+        Host.Release("Teleport");
+        Host.Step();
+        while (Camera.main.GetComponent<Fisheye>().enabled) Host.Step();
+        Assert.Equal(y, bob.transform.position.y, 1);
+        Play.Do("wait 3");
+        var eve = Play.Player("Eve").transform;
+        eve.position = bob.transform.position + new Vector3(0, 6.2f, -20);
+        Host.SendNow(eve.GetComponent<PhotonView>());
+        Mouse.xRotation = -14.6f;                                    // the ray 0.25 up hits her
+        Play.Do("hold Teleport 0.1", "wait 0.3");
+        Assert.InRange(bob.transform.position.z, eve.position.z, eve.position.z + 4);
         Play.NoErrors();
     }
 
@@ -277,7 +305,10 @@ public class CombatTests
         Play.Do("wait 0.1");
         Assert.False(Ui.overHeatValue.activeSelf || Gun.overHeatParticle.activeSelf);
         Assert.True(Shots("Play_Rifle") > shots);                   // and it fires again
+        Play.Do("wait 0.4");
         Host.Release("Mouse0");
+        Play.Do("wait 1");
+        Assert.InRange((float)Make.Get(Gun, "shootingTimer"), 1, 1.2f);   // refills by time: 0.1 a second
     }
 
     [Theory]
@@ -303,6 +334,8 @@ public class CombatTests
         var drone = PhotonNetwork.Instantiate("TargetDummy", bob.transform.position + new Vector3(0, 0.5f, -8), Quaternion.identity, 0);
         drone.GetComponent<PhotonView>().RPC("SetTeam", PhotonTargets.All, (int)Team.Blue);
         drone.GetComponent<NavMeshAgent>().speed = 0;
+        Play.Do("press P", "wait 3.2", "press R", "wait 0.5");      // Bob comes back after the drone started
+        drone.transform.position = Play.Local.transform.position + new Vector3(0, 0.5f, -8);
         Mouse.xRotation = 10;
         Host.Hold("Mouse0");
         for (int i = 0; i < 50 && drone != null; i++) Play.Do("wait 0.2");
@@ -395,6 +428,7 @@ public class CombatTests
         Assert.True(Vector3.Distance(Gun.bulletSpawner.transform.position, beam.startPos) < 0.01f);
         Assert.Equal(40, Vector3.Distance(Camera.main.transform.position, beam.endPos), 1);
         Assert.Equal(0, eve.currentHealthValue);                     // a body in the ray: still a head shot
+        Assert.Equal(1, Count("Body hit RED"));                      // hit once while the beam rests on her
         Assert.True(bob.GetComponent<Powers>().b_laserUsed);
         eve.transform.position += new Vector3(10, 0, 0);               // a rival drone steps into the beam
         var drone = PhotonNetwork.Instantiate("TargetDummy", bob.transform.position + new Vector3(0, 0.5f, -20), Quaternion.identity, 0);
