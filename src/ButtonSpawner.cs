@@ -13,7 +13,7 @@ public class ButtonSpawner : MonoBehaviour {
 
 	float timer = 1.5f;
 
-	void Start() {
+	void Update() {
 
 		RectTransform panel_1 = GetComponent<RectTransform>();
 

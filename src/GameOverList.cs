@@ -16,6 +16,7 @@ public class GameOverList : MonoBehaviour
     RectTransform rect;
     public bool teamColor = true;
     public List<PhotonPlayer> currentButtonsInScene = new List<PhotonPlayer>();
+    List<GameObject> rows = new List<GameObject>();
 
     void OnEnable()
     {
@@ -63,6 +64,7 @@ public class GameOverList : MonoBehaviour
             buttonCounter++;
             newText.transform.position = newRectPosition;
             currentButtonsInScene.Add(game);
+            rows.Add(newText);
             newText.GetComponent<Text>().text = game.name;
             newText.transform.GetChild(0).GetComponent<Text>().text = game.Kills.ToString();
             newText.transform.GetChild(1).GetComponent<Text>().text = game.Deaths.ToString();
@@ -74,8 +76,8 @@ public class GameOverList : MonoBehaviour
         }
         else
         {
-            // newText holds the most recently created row, so this refreshes that row whichever
-            // player was passed.
+            // The player's own row, made when it was added to currentButtonsInScene.
+            newText = rows[currentButtonsInScene.IndexOf(game)];
             newText.GetComponent<Text>().text = game.name;
             newText.transform.GetChild(0).GetComponent<Text>().text = game.Kills.ToString();
             newText.transform.GetChild(1).GetComponent<Text>().text = game.Deaths.ToString();

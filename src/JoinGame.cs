@@ -78,14 +78,14 @@ public class JoinGame : AudioMaster
         if (redTeam)
         {//red team
             Camera.main.GetComponent<MouseScript>().yRotation = 180;
-            newPlayer = PhotonNetwork.Instantiate("Player", GameManager.instance.findRandomTeamCheckPoint(true).position, new Quaternion(0, 0, 0,0), 0);
-            float rotationOfPlayer = newPlayer.transform.rotation.y + 180;
-            newPlayer.transform.rotation = new Quaternion(newPlayer.transform.rotation.x, rotationOfPlayer, newPlayer.transform.rotation.z, 0); //changes the orientation of the player
+            newPlayer = PhotonNetwork.Instantiate("Player", GameManager.instance.findRandomTeamCheckPoint(true).position, Quaternion.identity, 0);
+            float rotationOfPlayer = newPlayer.transform.eulerAngles.y + 180;
+            newPlayer.transform.rotation = Quaternion.Euler(newPlayer.transform.eulerAngles.x, rotationOfPlayer, newPlayer.transform.eulerAngles.z); //changes the orientation of the player
             teamSelected = Team.Red;
         }
         else
         {//blue team
-            newPlayer = PhotonNetwork.Instantiate("Player", GameManager.instance.findRandomTeamCheckPoint(false).position, new Quaternion(0, 0, 0, 0), 0);
+            newPlayer = PhotonNetwork.Instantiate("Player", GameManager.instance.findRandomTeamCheckPoint(false).position, Quaternion.identity, 0);
             teamSelected = Team.Blue;
         }
         FindObjectOfType<Ui>().player = newPlayer;

@@ -18,11 +18,11 @@ public class MatLerp : MonoBehaviour {
 	void Update () {
 
 		if (timer <= 0) {
-			if (i <= 0 && toggle){
-				// Lerp(1, 0, dt) gives 1 - dt, so at dt = 0.016 i becomes 0.984 in one step.
-				i = Mathf.Lerp (1, 0, Time.deltaTime);
+			if (i >= 0 && toggle){
+				// Lerp(i, 0, dt) closes dt of the gap each frame, so i eases down toward 0.
+				i = Mathf.Lerp (i, 0, Time.deltaTime);
 			} else if (toggle == false) {
-				i = Mathf.Lerp (0, 1, Time.deltaTime);
+				i = Mathf.Lerp (i, 1, Time.deltaTime);
 			}
 		} else {
 			timer -= Time.deltaTime;

@@ -25,14 +25,14 @@ public class OnStartSpawner : MonoBehaviour {
 			if(timer <= 0)
 			{
 				PhotonNetwork.Instantiate(itemToSpawn, gameObject.transform.position, gameObject.transform.rotation, 0);
-				// In counted mode the timer is not reset, so the rest spawn on consecutive frames
-				// after the first delay; total is one more than the count before the spawner
-				// destroys itself.
+				// Each spawn waits the delay again; in counted mode the total is one more than the
+				// count before the spawner destroys itself.
 				if(infinteSpawn){
 					timer = time;
 				}
 				else if(! infinteSpawn && numberOfItemThatWillBeSpawned > numerThatHasSpawned){
 					numerThatHasSpawned += 1;
+					timer = time;
 				}
 				else{
 					PhotonNetwork.Destroy(gameObject);

@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Owner spawns the item at spawnPoint and removes itself.
+/// Owner spawns the item at spawnPoint once a player enters (or, onEnter off, leaves) the trigger, and
+/// removes itself.
 /// </summary>
 public class OnTriggerSpawner : MonoBehaviour {
 
 	public Transform spawnPoint;
 	public bool onEnter = true;
 	public string itemToSpawn = "TargetDummy";
-	private bool doNow = true;
+	private bool doNow = false;
 	private bool doThisOnlyOnce = true;
 	private PhotonView m_PhotonView;
 
@@ -21,8 +22,6 @@ public class OnTriggerSpawner : MonoBehaviour {
 
 	void Update(){
 		if(m_PhotonView.isMine){
-			// doNow starts true, so the spawn happens on the owner's first Update whether or not a
-			// trigger fired.
 			if(doNow && doThisOnlyOnce == true)
 			{
 				doThisOnlyOnce = false;

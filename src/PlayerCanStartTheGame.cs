@@ -42,6 +42,7 @@ public class PlayerCanStartTheGame : MonoBehaviour {
 				{
 					GameObject.FindObjectOfType<Ui>().PlayerCanStartTheGame();	
 					myPhotonView.RPC ("StopWaiting", PhotonTargets.MasterClient);
+					readyUpTimerStart = false;
 				}else
 				{
 					startTimer -= Time.deltaTime;
@@ -54,6 +55,7 @@ public class PlayerCanStartTheGame : MonoBehaviour {
 					myPhotonView.RPC ("StopWaiting", PhotonTargets.All);
 					toggle = true;
 					toggle2 = true;
+					startTimer = startTime;
 				}
 
 			}

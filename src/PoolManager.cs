@@ -21,9 +21,9 @@ public class PoolManager : MonoBehaviour
         myphotonView = GetComponent<PhotonView>();
         if (PhotonNetwork.isMasterClient)
         {
-            // Only the master sends this, but it runs on every client so each builds its own
-            // dictionary before any Disable RPC arrives.
-            myphotonView.RPC("PrepareToInstantiate", PhotonTargets.All);
+            // Only the master sends this, but it runs on every client, buffered so a client joining
+            // later builds its own dictionary too.
+            myphotonView.RPC("PrepareToInstantiate", PhotonTargets.AllBuffered);
         }
     }
     [RPC]
@@ -57,7 +57,7 @@ public class PoolManager : MonoBehaviour
         GameObject go;
         go = PhotonNetwork.Instantiate(obj.name, transform.position, gameObject.transform.rotation, 0);
         PoolObject po = go.GetComponent<PoolObject>();
-        // Every client deactivates and stacks the instances when this RPC arrives.
+        // Every client deactivates and stacks this instance when this RPC arrives.
         myphotonView.RPC("Disable", PhotonTargets.All, po.myphotonView.instantiationId);
     }
 
@@ -109,10 +109,12 @@ public class PoolManager : MonoBehaviour
 
         foreach (PoolObject o in objects)
         {
-            // Every PoolObject found is stacked again on each call, so with nPreloads 3 the first
-            // instance is pushed three times; the passed id is ignored.
-            obj = o;
-            DeSpawn();
+            // Only the instance with the passed id is stacked.
+            if (o.myphotonView.instantiationId == idOfPlayer)
+            {
+                obj = o;
+                DeSpawn();
+            }
         }
     }
 }

@@ -29,10 +29,9 @@ public class PoolObject : MonoBehaviour
             if (countOFdisableEnemies >= enemies.Length)
             {
                 countOFdisableEnemies = 0;
-                // The manager's obj field carries which object to despawn, because DeSpawn takes
-                // no argument.
+                // Every client finds this group by its id; obj is set on this client only.
                 PoolManager.instance.obj = this;
-                PoolManager.instance.myphotonView.RPC("DeSpawn", PhotonTargets.All);
+                PoolManager.instance.myphotonView.RPC("Disable", PhotonTargets.All, myphotonView.instantiationId);
             }
         }
     }

@@ -29,6 +29,7 @@ public class RandomFadeInOut : MonoBehaviour
     void Start()
     {
         mat = GetComponent<MeshRenderer>().material;
+        alpha = mat.color.a;
         timeMod = Random.Range(timeModMin, timeModMax);
     }
 

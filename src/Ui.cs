@@ -119,6 +119,7 @@ public class Ui : MonoBehaviour
         {
             int number;
 
+            timer -= Time.deltaTime;
             number = (int)timer;
             g_gameStartTimer.GetComponentInChildren<Text>().text = number.ToString();
 
@@ -126,10 +127,6 @@ public class Ui : MonoBehaviour
             {
                 g_gameStartTimer.SetActive(false);
             }
-        }
-        else
-        {
-            timer -= Time.deltaTime;
         }
 
 
@@ -503,7 +500,7 @@ public class Ui : MonoBehaviour
             {
                 item.resetCapturePoint();
                 item.GetComponentInParent<CapturePointManager>().numOfTimesCaptured = 0;
-                item.GetComponentInParent<CapturePointManager>().timer = item.GetComponentInParent<CapturePointManager>().timer;
+                item.GetComponentInParent<CapturePointManager>().timer = item.GetComponentInParent<CapturePointManager>().timerTime;
             }
 
             // Turn of all AI

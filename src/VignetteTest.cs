@@ -18,7 +18,7 @@ public class VignetteTest : MonoBehaviour {
         }
         if (Input.GetKeyUp(KeyCode.P))
         {
-            vignette.CrossFadeAlpha(1, 0.5f, false); // Creating the vignette effect when there's little health
+            vignette.CrossFadeAlpha(0, 0.5f, false); // Creating the vignette effect when there's little health
         }
     }
 }

@@ -47,15 +47,16 @@ public class selectManager : MonoBehaviour {
 
 		if (PhotonNetwork.connected) {
 			int counter = 1;
+			string typedName = roomName;
 
 			foreach (RoomInfo rI in PhotonNetwork.GetRoomList()) {
 				Debug.Log (rI.name);
 				
-				// A taken name gets the typed text plus a counter, so a taken "Arena" becomes
-				// "Arena1".
+				// A taken name gets the typed text (or Room) plus a counter, so a taken "Arena"
+				// becomes "Arena1".
 				if (roomName == rI.name) {
 					
-					roomName = enteredString.text + counter;
+					roomName = typedName + counter;
 					
 					counter++;
 				}

@@ -162,22 +162,28 @@ public class MenuAndLobbyTests
     [Fact]
     public void RematchWhenAllVoteResetsTheMatch()
     {
-        TwoPlayerMatch();
+        Play.Match("Blue", "Wall", "Bob", "addplayer Ann red laser", "addplayer Cid red rifle");
         Other("Ann").Kills = 4;
         BlueBaseFalls();
         var ui = TheUi;
         Assert.True(ui.g_gameOverDisplay.activeSelf);
         Assert.False(Play.Local.enabled);
         Play.Do("click Rematch");
-        Play.Do("rematch Ann");
+        Play.Do("rematch Ann", "rematch Cid");
         Play.Do("wait 0.2");
         Assert.False(ui.g_gameOverDisplay.activeSelf);
         Assert.True(ui.g_gameView.activeSelf && ui.restartTimer.activeSelf);
         Assert.All(Object.FindObjectsOfType<BaseScript>(), b => Assert.Equal(GameManager.instance.blueHealthMax, b.baseHealth));
         Assert.Equal(0, Other("Ann").Kills);
+        var points = Object.FindObjectOfType<CapturePointManager>();
+        Assert.InRange(points.timer, points.timerTime - 0.5f, points.timerTime);
         Play.Do("wait 3.5");
         Assert.True(Play.Local.enabled);
         Assert.True(Camera.main.GetComponent<MouseScript>().enabled);
+        Other("Ann").Kills = 1;
+        BlueBaseFalls();                                          // the second end screen: each row its own player's figures
+        var red = Object.FindObjectsOfType<GameOverList>().First(l => l.name == "RedColumn");
+        Assert.Equal(new[] { "Ann 1", "Cid 0" }, red.GetComponentsInChildren<Text>().Where(t => t.name.EndsWith("(Clone)")).Select(t => t.text + " " + t.transform.GetChild(0).GetComponent<Text>().text));
         Play.NoErrors();
     }
 
@@ -293,7 +299,7 @@ public class MenuAndLobbyTests
         Play.Do("addplayer Ann red laser", "click BlueTeam", "click Trap", "wait 0.1");
         Assert.Equal(1, GameManager.instance.numberOfPlayerWhoAreReady);
         Assert.False(TheUi.g_gameStartTimer.activeSelf);
-        Play.Do("click Ready", "wait 1");
+        Play.Do("click Ready", "wait 2.2");
         Assert.Equal(2, GameManager.instance.numberOfPlayerWhoAreReady);
         Assert.True(TheUi.g_gameStartTimer.activeSelf);
         Play.Do("click Not ready", "wait 0.1");
@@ -305,7 +311,9 @@ public class MenuAndLobbyTests
 
         Play.Do("addplayer Eve red shotgun", "wait 0.5");
         Assert.False(TheUi.g_gameStartTimer.activeSelf);
-        Play.Do("click Ready", "wait 4");
+        Play.Do("click Ready", "wait 2.1");
+        Assert.NotNull(Obj("FadeScreen"));                      // the new countdown fades in again
+        Play.Do("wait 1.9");
         Assert.Equal(3, GameManager.instance.numberOfPlayerWhoAreReady);
         Assert.True(GameManager.instance.gameStarted);
         Play.NoErrors();

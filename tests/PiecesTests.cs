@@ -235,10 +235,11 @@ public class PiecesTests
     {
         var bob = Play.Match("Blue", "Wall");
         var hs = bob.GetComponent<HealthSystem>();
-        // the pickup spawners: counted ones gave count + 1 and went, the middle one keeps going
-        Assert.Equal(6, Count("Orb(Clone)"));
-        Assert.Equal(0, Count("OrbSpawnerBlueSide") + Count("OrbSpawnerRedSide"));
-        Assert.Equal(1, Count("OrbSpawnerMiddle"));
+        // the pickup spawners gave their first orb; the dummy waits for a player in its trigger
+        Assert.Equal(2, Count("Orb(Clone)"));
+        Assert.Equal(0, Count("TargetDummy(Clone)"));
+        bob.transform.position = new Vector3(20, 1.1f, -10);
+        Host.Run(0.1f);
         Assert.Equal(0, Count("DummySpawner"));
         Assert.Equal(1, Count("TargetDummy(Clone)"));
 
@@ -277,12 +278,29 @@ public class PiecesTests
                 s[i].infinteSpawn = i == 2;
             }
         });
-        Host.Run(1.1f);
         System.Func<int, int> at = i => Object.FindObjectsOfType<OrbScript>().Count(o => o.transform.position.x == 20 && o.transform.position.z == i * 10);
+        Host.Run(0.45f);
+        Assert.Equal(1, at(1));                 // the next one waits the delay again
+        Host.Run(0.65f);
         Assert.Equal(1, at(0));
         Assert.Equal(2, at(1));
         Assert.Equal(3, at(2));
         Assert.True(s[0] == null && s[1] == null && s[2] != null);
+        Play.NoErrors();
+    }
+
+    // a group taken from the pool stays out while the manager loads another instance
+    [Fact]
+    public void LoadingAPoolInstanceStacksOnlyThatInstance()
+    {
+        Play.Match();
+        var prefab = Host.Prefab("Pooled", go => { go.AddComponent<PhotonView>(); go.AddComponent<PoolObject>().nPreloads = 1; });
+        Host.Build(() => Make.Obj("PoolManager", null, typeof(PhotonView), typeof(PoolManager)));
+        Host.Step();
+        var taken = PoolManager.instance.Spawn<PoolObject>();
+        PoolManager.instance.LoadNewInstance(prefab.GetComponent<PoolObject>());
+        Assert.True(taken.gameObject.activeSelf);
+        Assert.Single(Object.FindObjectsOfType<PoolObject>());
         Play.NoErrors();
     }
 
@@ -426,7 +444,6 @@ public class PiecesTests
             Make.Obj("Storm", null, typeof(LightningCreator)).GetComponent<LightningCreator>().lightningPrefab = bolt.GetComponent<Lightning>();
             glow = Make.Obj("Shield", null, typeof(MeshRenderer)).AddComponent<MatLerp>();
             glow.timer = 0.1f;
-            glow.i = 0.0005f;
             fader = Make.Obj("Art", null, typeof(MeshRenderer)).AddComponent<RandomFadeInOut>();
             fader.timeModMin = fader.timeModMax = 0.1f;
             headshot = Make.Add<HeadShot>("HeadShot");
@@ -447,14 +464,18 @@ public class PiecesTests
         Assert.False(G("Rematch").activeSelf);                                // GameEndScreen hides its buttons
 
         var shield = glow.GetComponent<MeshRenderer>();
-        Assert.Equal(0.0005f, shield.material.GetFloat("_Opa_power"));
+        Assert.Equal(1, shield.material.GetFloat("_Opa_power"));
         Host.Run(0.1f);
+        Assert.InRange(shield.material.GetFloat("_Opa_power"), 0.9f, 0.99f); // fades from 1 once the delay is over
+        glow.i = 0.0005f;
+        Host.Step();
         Assert.False(glow.toggle);                                            // turned at the bottom margin
-        Assert.Equal(Mathf.Lerp(0, 1, Time.deltaTime), shield.material.GetFloat("_Opa_power"));
+        Host.Step();
+        Assert.InRange(shield.material.GetFloat("_Opa_power"), 0.01f, 0.02f);
 
         var a = new System.Collections.Generic.List<float>();
         for (int i = 0; i < 90; i++) { Host.Step(); a.Add(fader.GetComponent<MeshRenderer>().material.color.a); }
-        Assert.True(a.Max() > 0.99f && a.Min() < 0.01f && a[89] > a[70]);                // fades out and in again
+        Assert.True(a.Max() > 0.99f && a.Min() < 0.01f && a.IndexOf(a.Min()) < a.IndexOf(a.Max()));   // fades out and in again
 
         headshot.isHit = true;
         Host.Run(0.5f);
@@ -463,7 +484,7 @@ public class PiecesTests
         Play.Do("hold P 0.05");
         Assert.True(vignette.canvasRenderer.GetAlpha() > 1);
         Host.Run(0.5f);
-        Assert.Equal(1, vignette.canvasRenderer.GetAlpha(), 3);
+        Assert.Equal(0, vignette.canvasRenderer.GetAlpha(), 3);
         Play.NoErrors();
     }
 }
