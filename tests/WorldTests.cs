@@ -58,8 +58,8 @@ public class WorldTests
     [Fact]
     public void OrbsAddToTheTeamAndAHeldPointsStoreSellsAFormation()
     {
-        Play.Match();
-        Assert.All(All<OrbScript>(), o => Assert.True(o.transform.position.y > 0.5f));
+        Play.Match("Red", "Laser", "Bob", "wait 10");              // each side's spawner gives its three orbs 5 s apart
+        Assert.Equal(2, All<OrbScript>().Count(o => o.transform.position.y > 0.5f));   // the last two still falling
         WalkTo(12, 23); WalkTo(12, 17);
         Assert.All(All<OrbScript>(), o => Assert.InRange(o.transform.position.y, 0f, 0.05f));   // fell to the floor
         Assert.Equal(3, Gm.redteamOrbCount);
