@@ -17,7 +17,7 @@ public class HealthSystem : AudioMaster
     public float maxSheildValue = 25;
     public float currentHealthValue = 1;
     public float currentSheildValue = 1;
-    public float sheildRegenRate = .1f;
+    public float sheildRegenRate = 6f;       //shield regained per second
 
     //after getting hit there will be a delay before the sheild regenartes.
     public float hitDelayTime = 6;
