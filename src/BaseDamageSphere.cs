@@ -9,6 +9,7 @@ public class BaseDamageSphere : MonoBehaviour {
     public float damagePerSecond;
     float x = 0;
     int xTransformed;
+    System.Collections.Generic.List<Rigidbody> hitThisSecond = new System.Collections.Generic.List<Rigidbody>();
 
 	// Use this for initialization
 	void Start () {
@@ -17,7 +18,7 @@ public class BaseDamageSphere : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		
+		x += Time.deltaTime;
 	}
     void OnTriggerStay(Collider col)
     {
@@ -30,14 +31,18 @@ public class BaseDamageSphere : MonoBehaviour {
         {
             redTeam = false;
         }
-        // x counts total seconds spent with any collider inside, so several overlapping colliders
-        // advance it faster.
-        x += Time.deltaTime;
+        // x counts the seconds, once a frame in Update.
         xTransformed = (int)x;
-        // Fires once for each whole second reached, e.g. x = 3.2 with timer 3 fires once and
-        // raises timer to 4.
+        // Each whole second reached starts a new round, e.g. x = 3.2 with timer 3 starts one and
+        // raises timer to 4; in a round each body inside is hit once, whatever its colliders.
         if (timer <= xTransformed)
         {
+            timer = xTransformed + 1;
+            hitThisSecond.Clear();
+        }
+        if (!hitThisSecond.Contains(col.attachedRigidbody))
+        {
+            hitThisSecond.Add(col.attachedRigidbody);
             // Checks, in order, players, then BaseEnemyAI, then SecondEnemyAI; only enabled
             // players of the other team are hit.
             if (col.attachedRigidbody && col.GetComponentInParent<PlayerController>() != null && col.GetComponentInParent<PlayerController>().enabled && this.currrentTeam != col.GetComponentInParent<PlayerController>().curTeam)
@@ -58,7 +63,6 @@ public class BaseDamageSphere : MonoBehaviour {
 
                 enemy.GetComponentInParent<PhotonView>().RPC("damaged", PhotonTargets.All, damagePerSecond, redTeam, false, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
             }
-            timer += 1;
         }
 
     }

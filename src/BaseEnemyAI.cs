@@ -40,6 +40,7 @@ public class BaseEnemyAI : MonoBehaviour
     void Awake()
     {
         myPhotonView = GetComponent<PhotonView>();
+        AIhealth = GetComponent<HealthSystem>();
     }
     void Start()
     {
@@ -59,14 +60,16 @@ public class BaseEnemyAI : MonoBehaviour
         {
             StopAllCoroutines();
         }
-        // currentBase and AIhealth are first set by SetTeam; Update throws until that RPC has
-        // arrived.
-        f_distanceToEBase = Vector3.Distance(transform.position, currentBase.transform.position);
-        if (f_distanceToEBase <= 5)
+        // currentBase is first set by SetTeam; until that RPC has arrived there is no base to go to.
+        if (currentBase != null)
         {
-            // Invoke is queued every frame while within 5 units, so several AttackBase calls can
-            // run a second later.
-            Invoke("AttackBase", 1);
+            f_distanceToEBase = Vector3.Distance(transform.position, currentBase.transform.position);
+            if (f_distanceToEBase <= 5 && !kamikaze)
+            {
+                // Queued once: the unit attacks the base a second later and dies.
+                kamikaze = true;
+                Invoke("AttackBase", 1);
+            }
         }
         if (AIhealth.currentHealthValue <= 0)
         {
@@ -168,8 +171,8 @@ public class BaseEnemyAI : MonoBehaviour
         tPlayer = null;
         currtentEnemy = null;
 
-        // Polls once per frame until any PlayerController comes within range.
-        while (tPlayer == null)
+        // Polls once per frame until a rival PlayerController comes within range.
+        while (currtentEnemy == null)
         {
             FindEnemies();
             yield return null;
@@ -181,8 +184,7 @@ public class BaseEnemyAI : MonoBehaviour
     IEnumerator OnChasing()
     {
         agent.ResetPath();
-        // FindEnemies can leave tPlayer set to a teammate with currtentEnemy null, which ends this
-        // loop at once and goes back to base.
+        // Ends when the rival is gone or dead, and goes back to base.
         while (currtentEnemy != null && tPlayer.isAlive)
         {
             if (b_AiAlive && currtentEnemy != null)
@@ -293,7 +295,7 @@ public class BaseEnemyAI : MonoBehaviour
     {
         agent.speed = 2;
         SetState(state.MovingToEnemyBase);
-        // Always sets red, whatever the unit's team colour is.
-        gameObject.GetComponentInChildren<Renderer>().material.color = Color.red;
+        // Back to the unit's team colour.
+        gameObject.GetComponentInChildren<Renderer>().material.color = currentcolor;
     }
 }

@@ -167,6 +167,7 @@ public class CapturePoint : AudioMaster {
                 pointState = Team.Neutral;
                 GetComponent<SpawnerTimeBased>().isSpawing = false;
                 justCaptured = true;
+                cpCount = false;
             }
 
             if (f_pointControl == 5)
@@ -305,7 +306,7 @@ public class CapturePoint : AudioMaster {
                 {
                     if (inRoom == false)
                     {                    
-                        myphotonView.RPC("addRed", PhotonTargets.MasterClient, true, true, c.GetComponentInParent<PlayerController>().myPhotonView.instantiationId);
+                        myphotonView.RPC("addRed", PhotonTargets.All, true, true, c.GetComponentInParent<PlayerController>().myPhotonView.instantiationId);
                         inRoom = true;
                         c.gameObject.GetComponentInParent<HealthSystem>().capturingPoint = true;
                         c.gameObject.GetComponentInParent<HealthSystem>().capturePoint = gameObject;
@@ -315,7 +316,7 @@ public class CapturePoint : AudioMaster {
                 {
                     if (inRoom == false)
                     {
-                        myphotonView.RPC("addRed", PhotonTargets.MasterClient, true, false, c.GetComponentInParent<PlayerController>().myPhotonView.instantiationId);
+                        myphotonView.RPC("addRed", PhotonTargets.All, true, false, c.GetComponentInParent<PlayerController>().myPhotonView.instantiationId);
                         c.gameObject.GetComponentInParent<HealthSystem>().capturingPoint = true;
                         c.gameObject.GetComponentInParent<HealthSystem>().capturePoint = gameObject;
                         inRoom = true;
@@ -370,6 +371,9 @@ public class CapturePoint : AudioMaster {
             else
             {
                 playerListRedNum--;
+                // The ids after the leaving player's move down, so the first playerListRedNum stay filled.
+                for (int i = System.Array.IndexOf(listOfRed, pID); i >= 0 && i < listOfRed.Length; i++)
+                    listOfRed[i] = i + 1 < listOfRed.Length ? listOfRed[i + 1] : 0;
             }
 
         }
@@ -385,6 +389,8 @@ public class CapturePoint : AudioMaster {
             else
             {
                 playerListBlueNum--;
+                for (int i = System.Array.IndexOf(listOfBlue, pID); i >= 0 && i < listOfBlue.Length; i++)
+                    listOfBlue[i] = i + 1 < listOfBlue.Length ? listOfBlue[i + 1] : 0;
             }
         }
     }
@@ -395,6 +401,8 @@ public class CapturePoint : AudioMaster {
         cpCount = false;
         playerListRedNum = 0;
         playerListBlueNum = 0;
+        System.Array.Clear(listOfRed, 0, listOfRed.Length);
+        System.Array.Clear(listOfBlue, 0, listOfBlue.Length);
         v_blue = 0;
         v_red = 0;
         isCaptured = false;

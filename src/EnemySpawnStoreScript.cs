@@ -34,11 +34,11 @@ public class EnemySpawnStoreScript : MonoBehaviour {
                 {
                     if (GameManager.instance.redteamOrbCount >= GameManager.instance.costOfEnemy1 && player.curTeam == Team.Red) {
                         SpawnFormation((int)GetComponentInParent<CapturePoint>().pointState);
-                        GameManager.instance.redteamOrbCount -= GameManager.instance.costOfEnemy1;
+                        GameManager.instance.myPhotonView.RPC("SpentOrbInManager", PhotonTargets.All, true, GameManager.instance.costOfEnemy1);
                     }
                     else if (GameManager.instance.blueteamOrbCount >= GameManager.instance.costOfEnemy1 && player.curTeam == Team.Blue) {
                         SpawnFormation((int)GetComponentInParent<CapturePoint>().pointState);
-                        GameManager.instance.blueteamOrbCount -= GameManager.instance.costOfEnemy1;
+                        GameManager.instance.myPhotonView.RPC("SpentOrbInManager", PhotonTargets.All, false, GameManager.instance.costOfEnemy1);
                     }
              }
 
@@ -49,11 +49,11 @@ public class EnemySpawnStoreScript : MonoBehaviour {
                 {
                     if (GameManager.instance.redteamOrbCount >= GameManager.instance.costOfEnemy2 && player.curTeam == Team.Red) {
                         SpawnFormation((int)GetComponentInParent<CapturePoint>().pointState);
-                        GameManager.instance.redteamOrbCount -= GameManager.instance.costOfEnemy2;
+                        GameManager.instance.myPhotonView.RPC("SpentOrbInManager", PhotonTargets.All, true, GameManager.instance.costOfEnemy2);
                     }
                     else if (GameManager.instance.blueteamOrbCount >= GameManager.instance.costOfEnemy2 && player.curTeam == Team.Blue) {
                         SpawnFormation((int)GetComponentInParent<CapturePoint>().pointState);
-                        GameManager.instance.blueteamOrbCount -= GameManager.instance.costOfEnemy2;
+                        GameManager.instance.myPhotonView.RPC("SpentOrbInManager", PhotonTargets.All, false, GameManager.instance.costOfEnemy2);
                     }
                 }
             }
@@ -109,7 +109,7 @@ public class EnemySpawnStoreScript : MonoBehaviour {
 
     void OnTriggerEnter(Collider c)
     {
-        if (c.gameObject.tag == "Player")
+        if (c.gameObject.tag == "Player" && c.gameObject.GetComponent<PlayerController>().myPhotonView.isMine)
         {
             b_inBox = true;
             player = c.gameObject.GetComponent<PlayerController>();
@@ -118,7 +118,7 @@ public class EnemySpawnStoreScript : MonoBehaviour {
 
     void OnTriggerExit(Collider c)
     {
-        if (c.gameObject.tag == "Player")
+        if (c.gameObject.tag == "Player" && c.gameObject.GetComponent<PlayerController>().myPhotonView.isMine)
         {
             b_inBox = false;
         }

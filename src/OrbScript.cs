@@ -115,7 +115,7 @@ public class OrbScript : Photon.MonoBehaviour {
 	void OnTriggerExit(Collider c){
 		if(c.gameObject.tag == "Player")
 		{
-			if(playerPhotonView.isMine == true)
+			if(c.gameObject.GetComponent<PlayerController>().myPhotonView.isMine == true)
 			{
 			 inBox = false;
 			 player = null;

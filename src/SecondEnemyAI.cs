@@ -359,7 +359,7 @@ public class SecondEnemyAI : MonoBehaviour
 		if (PhotonNetwork.isMasterClient)
 		{
 			agent.speed = 2;
-			Destroy(stunArtObject);
+			PhotonNetwork.Destroy(stunArtObject);
 			stunned = false;
 		}
 	}

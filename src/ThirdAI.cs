@@ -38,6 +38,7 @@ public class ThirdAI : MonoBehaviour
     {
         myPhotonView = GetComponent<PhotonView>();
         agent = GetComponent<NavMeshAgent>();
+        AIhealth = GetComponent<HealthSystem>();
 
     }
 
@@ -156,8 +157,9 @@ public class ThirdAI : MonoBehaviour
         agent.ResetPath();
         agent.SetDestination(currentBase.transform.position);
 
-        // f_distanceToBase is refreshed by Update; at 9 units or closer the unit switches to
-        // attacking.
+        // f_distanceToBase is refreshed by Update, so wait for it to measure the distance to this
+        // base; at 9 units or closer the unit switches to attacking.
+        yield return null;
         while (f_distanceToBase >= (9))
         {
             GatherAI();
@@ -185,14 +187,15 @@ public class ThirdAI : MonoBehaviour
         {
             if (col.GetComponent<BaseEnemyAI>() != null && col.GetComponent<BaseEnemyAI>().currentTeam != currentTeam)
             {
-                // Converts the unit to this team and restarts its walk, but it keeps its old
-                // target base and colour.
-                col.GetComponent<BaseEnemyAI>().currentTeam = currentTeam;
+                // Converts the unit to this team (target base and colour) on every client and
+                // restarts its walk.
+                col.GetComponent<BaseEnemyAI>().myPhotonView.RPC("SetTeam", PhotonTargets.All, (int)currentTeam);
                 col.GetComponent<BaseEnemyAI>().SetState(BaseEnemyAI.state.MovingToEnemyBase);
             }
             else if (col.GetComponent<SecondEnemyAI>() != null && col.GetComponent<SecondEnemyAI>().currentTeam != currentTeam)
             {
-                col.GetComponent<SecondEnemyAI>().SetTeam((int)currentTeam);
+                // Through the unit's view, so a heavy's own ThirdAI changes team with it.
+                col.GetComponent<SecondEnemyAI>().myPhotonView.RPC("SetTeam", PhotonTargets.All, (int)currentTeam);
             }
         }
     }

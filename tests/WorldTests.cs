@@ -129,6 +129,30 @@ public class WorldTests
         Play.NoErrors();
     }
 
+    // Eve coming and going changes nothing for Bob: no pickup from afar, and the store still sells to him
+    [Fact]
+    public void AnotherPlayerInAPickupOrAStoreLeavesItToTheLocalPlayer()
+    {
+        MatchWithEve();
+        var eve = Play.Player("Eve");
+        var at = Play.Local.transform.position + new Vector3(0, -1.05f, -3);
+        PhotonNetwork.Instantiate("OrbPickUp", at, Quaternion.identity, 0);
+        WalkTo(at.x, at.z);
+        Move(eve, at + new Vector3(0.3f, 1.05f, 0));
+        WalkTo(at.x, at.z - 5);
+        Play.Do("press Interaction", "wait 0.1");
+        Assert.Equal(0, Gm.redteamOrbCount);
+        Orbs(true, 10);
+        WalkTo(0, 0);
+        Play.Do("wait 3");
+        Move(eve, new Vector3(1.3f, 1.1f, 0.3f));
+        Play.Do("press Interaction");
+        Move(eve, new Vector3(1.3f, 1.1f, 20));
+        Play.Do("press Interaction");
+        Assert.Equal(8, Bots<SecondEnemyAI>(Team.Red));
+        Play.NoErrors();
+    }
+
     // ---- job 11 ----
     [Fact]
     public void HoldingAPointCapturesItAndTheTimerSpawnsAFormationAndMovesThePoint()
@@ -194,6 +218,21 @@ public class WorldTests
         Play.NoErrors();
     }
 
+    // Ann comes in, then Bob; Ann leaves and Cid comes in: the capture credits Bob, who stayed
+    [Fact]
+    public void ACaptureCreditsThePlayersStillOnThePoint()
+    {
+        Play.Match("Red", "Laser", "Bob", "addplayer Ann red rifle", "addplayer Cid red shotgun");
+        WalkTo(0, 7);
+        Move(Play.Player("Ann"), new Vector3(1, 1.1f, 1));
+        WalkTo(0, 0);
+        Move(Play.Player("Ann"), new Vector3(1, 1.1f, 20));
+        Move(Play.Player("Cid"), new Vector3(-1, 1.1f, -1));
+        Play.Do("wait 3");
+        Assert.Equal(Team.Red, Point(2).pointState);
+        Assert.Equal(1, PhotonNetwork.player.Captures);
+    }
+
     // which point opens after the timer, by the holder and the captures so far (every second one locks all)
     [Theory]
     [InlineData(Team.Red, 0, 2, 3, true)]
@@ -248,6 +287,7 @@ public class WorldTests
             Play.Do("wait 8");
             Assert.True(go == null || go.GetComponentsInChildren<HealthSystem>().Length == 0, bot + " still there");
             Assert.True(red.baseHealth < health, bot + " did not damage the red base");
+            if (bot == "KamikazeAI") Assert.Equal(health - 40, red.baseHealth);   // once
             health = red.baseHealth;
         }
         Assert.Equal(10000, Base(false).baseHealth);
@@ -275,8 +315,10 @@ public class WorldTests
         Play.Match();
         Spawn("HeavyFormation", Team.Red, new Vector3(10, 1.5f, 0));
         var drone = Spawn("TargetDummy", Team.Blue, new Vector3(10, 1.5f, 6)).GetComponent<SecondEnemyAI>();
+        var kamikaze = Spawn("KamikazeAI", Team.Blue, new Vector3(14, 1.5f, 5)).GetComponent<BaseEnemyAI>();
         Play.Do("wait 1");
         Assert.Equal(Team.Red, drone.currentTeam);
+        Assert.Same(Base(false), kamikaze.currentBase);
         Assert.Equal(13, drone.gameObject.layer);
         Assert.Same(Base(false), drone.currentBase);
         var heavy = All<ThirdAI>()[0];
@@ -285,6 +327,23 @@ public class WorldTests
         Assert.Equal(ThirdAI.State.MovingToBase, (ThirdAI.State)Make.Get(heavy, "currentState"));
         Assert.True(heavy.transform.position.z < z - 1);
         Play.NoErrors();
+    }
+
+    // a red formation meets blue heavies attacking the red base: they turn red whole and walk off to the blue base
+    [Fact]
+    public void HeaviesTurnedNearTheBaseTheyAttackWalkToTheirNewTarget()
+    {
+        Play.Match();
+        Spawn("HeavyFormation", Team.Blue, new Vector3(0, 1.5f, 68));
+        Play.Do("wait 0.1");
+        Spawn("HeavyFormation", Team.Red, new Vector3(0, 1.5f, 61));
+        Play.Do("wait 0.5");
+        Assert.All(All<ThirdAI>(), h =>
+        {
+            Assert.Equal(Team.Red, (Team)Make.Get(h, "currentTeam"));
+            Assert.Equal(Team.Red, h.GetComponent<SecondEnemyAI>().currentTeam);
+            Assert.Equal(ThirdAI.State.MovingToBase, (ThirdAI.State)Make.Get(h, "currentState"));
+        });
     }
 
     [Theory]
@@ -299,6 +358,7 @@ public class WorldTests
         Assert.Equal(0.2f, agent.speed);
         Play.Do("wait 0.2");
         Assert.Equal(2, agent.speed);
+        Assert.NotEqual(Color.red, agent.GetComponentInChildren<Renderer>().material.color);   // its own colour back
         Play.NoErrors();
     }
 
