@@ -342,13 +342,13 @@ public class HealthSystem : AudioMaster
                             {
                                 capturingPoint = false;
                                 capturePoint.GetComponent<CapturePoint>().inRoom = false;
-                                capturePoint.GetComponent<CapturePoint>().myphotonView.RPC("addRed", PhotonTargets.All, false, true, 0);
+                                capturePoint.GetComponent<CapturePoint>().myphotonView.RPC("addRed", PhotonTargets.All, false, true, myPlayer.myPhotonView.instantiationId);
                             }
                             else if (myPlayer.curTeam == Team.Blue)
                             {
                                 capturingPoint = false;
                                 capturePoint.GetComponent<CapturePoint>().inRoom = false;
-                                capturePoint.GetComponent<CapturePoint>().myphotonView.RPC("addRed", PhotonTargets.All, false, false, 0);
+                                capturePoint.GetComponent<CapturePoint>().myphotonView.RPC("addRed", PhotonTargets.All, false, false, myPlayer.myPhotonView.instantiationId);
                             }
                         }
 

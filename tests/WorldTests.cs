@@ -233,6 +233,18 @@ public class WorldTests
         Assert.Equal(1, PhotonNetwork.player.Captures);
     }
 
+    [Fact]
+    public void APlayerWhoDiesOnThePointLeavesItsCaptureList()
+    {
+        Play.Match("Red", "Laser", "Bob", "addplayer Ann red rifle", "addplayer Eve blue rifle");
+        WalkTo(0, 7);
+        WalkTo(0, 0);
+        Move(Play.Player("Ann"), new Vector3(1, 1.1f, 1));
+        Play.Do("hit Eve Bob 200", "hit Eve Bob 200", "wait 0.5");
+        Assert.True(Play.Local.GetComponent<HealthSystem>().death);
+        Assert.Equal(new[] { Play.Player("Ann").myPhotonView.instantiationId, 0, 0 }, (int[])Make.Get(Point(2), "listOfRed"));
+    }
+
     // which point opens after the timer, by the holder and the captures so far (every second one locks all)
     [Theory]
     [InlineData(Team.Red, 0, 2, 3, true)]
