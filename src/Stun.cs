@@ -52,11 +52,11 @@ public class Stun : MonoBehaviour
                 // sight.
                 if (nearByObject.GetComponent<BaseEnemyAI>() != null && teamOfStun != nearByObject.GetComponent<BaseEnemyAI>().currentTeam)
                 {
-                    nearByObject.GetComponent<BaseEnemyAI>().myPhotonView.RPC("stunHit", PhotonTargets.All, new object[0]);
+                    nearByObject.GetComponent<BaseEnemyAI>().myPhotonView.RPC("stunHit", PhotonTargets.All);
                 }
                 else if (nearByObject.GetComponent<SecondEnemyAI>() != null && teamOfStun != nearByObject.GetComponent<SecondEnemyAI>().currentTeam)
                 {
-                    nearByObject.GetComponent<SecondEnemyAI>().myPhotonView.RPC("stunHit", PhotonTargets.All, new object[0]);
+                    nearByObject.GetComponent<SecondEnemyAI>().myPhotonView.RPC("stunHit", PhotonTargets.All);
                 }
                 else if (nearByObject.GetComponentInParent<PlayerController>() != null && teamOfStun != nearByObject.GetComponentInParent<PlayerController>().curTeam)
                 {
@@ -70,7 +70,7 @@ public class Stun : MonoBehaviour
                         if (hit.collider.GetComponentInParent<PlayerController>() != null)
                         {
                             Debug.Log("stunned");
-                            nearByObject.GetComponentInParent<PlayerController>().myPhotonView.RPC("stunHit", PhotonTargets.All, new object[0]);
+                            nearByObject.GetComponentInParent<PlayerController>().myPhotonView.RPC("stunHit", PhotonTargets.All);
                             Debug.DrawLine(this.transform.position + new Vector3(0, 0.6f, 0), hit.point, Color.green, 5.0f);
                         }
                     }

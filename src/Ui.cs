@@ -365,9 +365,7 @@ public class Ui : MonoBehaviour
 
             if (player.GetComponent<Powers>() != null)
             {
-#pragma warning disable 0618
                 player.GetComponent<Powers>().enabled = false;
-#pragma warning restore 0618
             }
         }
 

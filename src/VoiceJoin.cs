@@ -23,14 +23,9 @@ public class VoiceJoin : MonoBehaviour
     {
         if (!toggle)
             return;
-        int windowId = 1;
         // The window is inset 10 pixels on every side, so a 1920x1080 screen gives a 1900x1060
         // window; Window's box uses the same size to fill it.
-        Rect screenRect = new Rect(10f, 10f, Screen.width - 20, Screen.height - 20);
-        GUI.WindowFunction func = new GUI.WindowFunction(Window);
-        string title = string.Empty;
-        GUILayoutOption[] options = new GUILayoutOption[0];
-        GUILayout.Window(windowId, screenRect, func, title, GUIStyle.none, options);
+        GUILayout.Window(1, new Rect(10f, 10f, Screen.width - 20, Screen.height - 20), Window, string.Empty, GUIStyle.none);
     }
 
     private void Window(int id)
