@@ -634,16 +634,13 @@ public class Gun : AudioMaster
         if (hit.collider.gameObject.GetComponentInParent<PlayerController>().curTeam != GetComponentInParent<MouseScript>().player.curTeam)
         {
             var difference = transform.position - hit.collider.transform.position;
-            var normalizeDifference = difference.normalized;
 
-            Vector3 dir = normalizeDifference;
+            Vector3 dir = difference.normalized;
             var dirLinear = Vector3.Dot(hit.collider.transform.forward, dir);
-            var normaliseVectorLinear = dirLinear;
 
             var dirPeripheral = Vector3.Dot(hit.collider.transform.right, dir);
-            var normaliseVectorPriperial = dirPeripheral;
 
-            hit.collider.gameObject.GetComponentInParent<PhotonView>().RPC("SetInformation", PhotonTargets.All, normaliseVectorLinear, normaliseVectorPriperial);
+            hit.collider.gameObject.GetComponentInParent<PhotonView>().RPC("SetInformation", PhotonTargets.All, dirLinear, dirPeripheral);
         }
     }
 
