@@ -31,16 +31,16 @@ public class MiniMap : MonoBehaviour
 
         if (team == Team.Red && a.x < 0f)
         {
-            base.transform.Rotate(new Vector3(90f, 0f, 180f) - this.camTransform.forward);
+            transform.Rotate(new Vector3(90f, 0f, 180f) - this.camTransform.forward);
         }
         else
         {
-            base.transform.Rotate(new Vector3(90f, 0f, 0f) + this.camTransform.forward);
+            transform.Rotate(new Vector3(90f, 0f, 0f) + this.camTransform.forward);
         }
 
         // Target must be assigned before the component is enabled; it is read here without a null
         // check.
-        base.transform.position = this.Target.transform.position + new Vector3(0f, 50f, 0f);
+        transform.position = this.Target.transform.position + new Vector3(0f, 50f, 0f);
 
     }
 
@@ -54,7 +54,7 @@ public class MiniMap : MonoBehaviour
         }
         if (this.Target != null)
         {
-            base.transform.position = this.Target.transform.position + new Vector3(0f, 50f, 0f);
+            transform.position = this.Target.transform.position + new Vector3(0f, 50f, 0f);
         }
 
 
@@ -81,7 +81,7 @@ public class MiniMap : MonoBehaviour
         if(!locked)
         {
             // Only yaw follows the main camera; the minimap keeps its own pitch and roll.
-            base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, this.camTransform.localEulerAngles.y, base.transform.localEulerAngles.z);
+            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, this.camTransform.localEulerAngles.y, transform.localEulerAngles.z);
         }
     }
 
