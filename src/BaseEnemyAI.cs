@@ -95,11 +95,11 @@ public class BaseEnemyAI : MonoBehaviour
                 GetComponentInChildren<Renderer>().material.color = Color.red;
                 currentcolor = Color.red;
 
-                BaseScript[] e_z = FindObjectsOfType<BaseScript>();
+                BaseScript[] basesForRed = FindObjectsOfType<BaseScript>();
 
                 // If several bases match, the last one found wins; each match also restarts the
                 // state coroutine.
-                foreach (BaseScript u in e_z)
+                foreach (BaseScript u in basesForRed)
                 {
 
                     if (u.currrentTeam == Team.Blue)
@@ -120,9 +120,9 @@ public class BaseEnemyAI : MonoBehaviour
                 GetComponentInChildren<Renderer>().material.color = Color.blue;
                 currentcolor = Color.blue;
 
-                BaseScript[] e_a = FindObjectsOfType<BaseScript>();
+                BaseScript[] basesForBlue = FindObjectsOfType<BaseScript>();
 
-                foreach (BaseScript u in e_a)
+                foreach (BaseScript u in basesForBlue)
                 {
 
                     if (u.currrentTeam == Team.Red)

@@ -69,7 +69,7 @@ public class CapturePoint : AudioMaster {
                 playerListRedNum = 3;
 
             if (playerListBlueNum < 0)
-                playerListBlueNum = 0; ;
+                playerListBlueNum = 0;
             if (playerListBlueNum > 3)
                 playerListBlueNum = 3;
 
@@ -357,12 +357,12 @@ public class CapturePoint : AudioMaster {
 
     // Add or remove a player from a capture point
     [RPC]
-    public void addRed(bool foo, bool team, int pID)
+    public void addRed(bool entering, bool team, int pID)
     {
 
         if (team)
         {
-            if (foo)
+            if (entering)
             {
                 playerListRedNum++;
                 if (playerListRedNum >= 1 && playerListRedNum <= listOfRed.Length)
@@ -380,7 +380,7 @@ public class CapturePoint : AudioMaster {
         else
         {
 
-            if (foo)
+            if (entering)
             {
                 playerListBlueNum++;
                 if (playerListBlueNum >= 1 && playerListBlueNum <= listOfBlue.Length)

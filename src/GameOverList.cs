@@ -33,25 +33,25 @@ public class GameOverList : MonoBehaviour
     {
         if (PhotonNetwork.connected && PhotonNetwork.inRoom)
         {
-            foreach (PhotonPlayer currentGlobalGame in PhotonNetwork.playerList)
+            foreach (PhotonPlayer player in PhotonNetwork.playerList)
             {
                 // A player whose Team equals teamColor goes in the red column, every other player
                 // in the blue one.
-                if (currentGlobalGame.Team == teamColor && textName == "RedText")
+                if (player.Team == teamColor && textName == "RedText")
                 {
-                    DrawDisplay(currentGlobalGame, TeamtextBox, false);
+                    DrawDisplay(player, TeamtextBox, false);
                 }
-                else if (currentGlobalGame.Team != teamColor && textName == "BlueText")
+                else if (player.Team != teamColor && textName == "BlueText")
                 {
-                    DrawDisplay(currentGlobalGame, TeamtextBox, false);
+                    DrawDisplay(player, TeamtextBox, false);
                 }
             }
         }
     }
-    void DrawDisplay(PhotonPlayer game, GameObject textBox, bool replay)
+    void DrawDisplay(PhotonPlayer player, GameObject textBox, bool replay)
     {
         // Each player gets a row only once; repeated calls just refresh the figures.
-        if (!currentButtonsInScene.Contains(game))
+        if (!currentButtonsInScene.Contains(player))
         {
             newText = Instantiate(textBox, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
             rect = textBox.GetComponent<RectTransform>();
@@ -63,12 +63,12 @@ public class GameOverList : MonoBehaviour
             newText.transform.localScale = textBox.transform.localScale;
             buttonCounter++;
             newText.transform.position = newRectPosition;
-            currentButtonsInScene.Add(game);
+            currentButtonsInScene.Add(player);
             rows.Add(newText);
-            newText.GetComponent<Text>().text = game.name;
-            newText.transform.GetChild(0).GetComponent<Text>().text = game.Kills.ToString();
-            newText.transform.GetChild(1).GetComponent<Text>().text = game.Deaths.ToString();
-            newText.transform.GetChild(2).GetComponent<Text>().text = game.Captures.ToString();
+            newText.GetComponent<Text>().text = player.name;
+            newText.transform.GetChild(0).GetComponent<Text>().text = player.Kills.ToString();
+            newText.transform.GetChild(1).GetComponent<Text>().text = player.Deaths.ToString();
+            newText.transform.GetChild(2).GetComponent<Text>().text = player.Captures.ToString();
             // Children 4 to 6 are blanked on new rows; child 3 is left as the template has it.
             newText.transform.GetChild(4).GetComponent<Text>().text = " ";
             newText.transform.GetChild(5).GetComponent<Text>().text = " ";
@@ -77,11 +77,11 @@ public class GameOverList : MonoBehaviour
         else
         {
             // The player's own row, made when it was added to currentButtonsInScene.
-            newText = rows[currentButtonsInScene.IndexOf(game)];
-            newText.GetComponent<Text>().text = game.name;
-            newText.transform.GetChild(0).GetComponent<Text>().text = game.Kills.ToString();
-            newText.transform.GetChild(1).GetComponent<Text>().text = game.Deaths.ToString();
-            newText.transform.GetChild(2).GetComponent<Text>().text = game.Captures.ToString();
+            newText = rows[currentButtonsInScene.IndexOf(player)];
+            newText.GetComponent<Text>().text = player.name;
+            newText.transform.GetChild(0).GetComponent<Text>().text = player.Kills.ToString();
+            newText.transform.GetChild(1).GetComponent<Text>().text = player.Deaths.ToString();
+            newText.transform.GetChild(2).GetComponent<Text>().text = player.Captures.ToString();
         }
     }
     /// <summary>
@@ -89,15 +89,15 @@ public class GameOverList : MonoBehaviour
     /// </summary>
     public void ReDisplay()
     {
-        foreach (PhotonPlayer currentGlobalGame in PhotonNetwork.playerList)
+        foreach (PhotonPlayer player in PhotonNetwork.playerList)
         {
-            if (currentGlobalGame.Team == teamColor && textName == "RedText")
+            if (player.Team == teamColor && textName == "RedText")
             {
-                DrawDisplay(currentGlobalGame, TeamtextBox, true);
+                DrawDisplay(player, TeamtextBox, true);
             }
-            else if (currentGlobalGame.Team != teamColor && textName == "BlueText")
+            else if (player.Team != teamColor && textName == "BlueText")
             {
-                DrawDisplay(currentGlobalGame, TeamtextBox, true);
+                DrawDisplay(player, TeamtextBox, true);
             }
         }
     }

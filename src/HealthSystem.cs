@@ -616,13 +616,13 @@ public class HealthSystem : AudioMaster
     //for detecting if health is at a maximum for enabling and disabling the health pack
     public bool addHealth(float healthPackValue, bool checkIfableToUse)
     {
-        bool v_boolean = false;
+        bool healthAdded = false;
         //true if we add or false if we do not
         if (checkIfableToUse)
         {
             if (currentHealthValue < maxHealthValue && !death)
             {
-                v_boolean = true;
+                healthAdded = true;
                 currentHealthValue += healthPackValue;
 
                 if (currentHealthValue >= maxHealthValue)////player cant be over healed
@@ -633,7 +633,7 @@ public class HealthSystem : AudioMaster
         }
         else
         {
-            v_boolean = true;
+            healthAdded = true;
             currentHealthValue += healthPackValue;
 
             if (currentHealthValue >= maxHealthValue)////player cant be over healed
@@ -642,7 +642,7 @@ public class HealthSystem : AudioMaster
             }
         }
 
-        return v_boolean;
+        return healthAdded;
 
 
     }

@@ -101,7 +101,7 @@ public class PoolManager : MonoBehaviour
 
 
     [RPC]
-    void Disable(int idOfPlayer)
+    void Disable(int instantiationId)
     {
         // FindObjectsOfType skips inactive objects, so instances already despawned are not found
         // again.
@@ -110,7 +110,7 @@ public class PoolManager : MonoBehaviour
         foreach (PoolObject o in objects)
         {
             // Only the instance with the passed id is stacked.
-            if (o.myphotonView.instantiationId == idOfPlayer)
+            if (o.myphotonView.instantiationId == instantiationId)
             {
                 obj = o;
                 DeSpawn();

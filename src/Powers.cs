@@ -302,8 +302,8 @@ public class Powers : AudioMaster
         // no range limit, unlike the real teleport ray.
         if (Input.GetButton("Teleport") && teleportcooldownTimer <= 0 && !(FindObjectOfType<Gun>().aiming))
         {
-            Ray casterccc = new Ray(Camera.main.transform.position, Camera.main.transform.forward + new Vector3(0f, teleportOffset, 0f));
-            if (Physics.Raycast(casterccc, out hit, Mathf.Infinity, FindObjectOfType<Gun>().layerMask))
+            Ray markerRay = new Ray(Camera.main.transform.position, Camera.main.transform.forward + new Vector3(0f, teleportOffset, 0f));
+            if (Physics.Raycast(markerRay, out hit, Mathf.Infinity, FindObjectOfType<Gun>().layerMask))
             {
                 float rayDistance = Vector3.Distance(Camera.main.transform.position, hit.point);
                 if (g_instanceOfGizmo == null)
@@ -403,8 +403,8 @@ public class Powers : AudioMaster
     {
         if (!GetComponent<PlayerController>().stunned)
         {
-            Ray teleportRed = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
-            if (Physics.Raycast(teleportRed, out hit, teleportDistance, FindObjectOfType<Gun>().layerMask))
+            Ray teleportRay = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
+            if (Physics.Raycast(teleportRay, out hit, teleportDistance, FindObjectOfType<Gun>().layerMask))
             {
 
                 Vector3 directionBetweenPoints = (hit.point - Camera.main.transform.position).normalized;

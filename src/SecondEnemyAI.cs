@@ -150,9 +150,9 @@ public class SecondEnemyAI : MonoBehaviour
 
 				currentColor = Color.red;
 
-				BaseScript[] e_z = FindObjectsOfType<BaseScript>();
+				BaseScript[] basesForRed = FindObjectsOfType<BaseScript>();
 
-				foreach (BaseScript u in e_z)
+				foreach (BaseScript u in basesForRed)
 				{
 
 					if (u.currrentTeam == Team.Blue)
@@ -189,9 +189,9 @@ public class SecondEnemyAI : MonoBehaviour
 				GetComponentsInChildren<MeshRenderer>(true)[0].materials = mat;
 				currentColor = Color.blue;
 
-				BaseScript[] e_a = FindObjectsOfType<BaseScript>();
+				BaseScript[] basesForBlue = FindObjectsOfType<BaseScript>();
 
-				foreach (BaseScript u in e_a)
+				foreach (BaseScript u in basesForBlue)
 				{
 
 					if (u.currrentTeam == Team.Red)

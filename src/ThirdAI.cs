@@ -27,8 +27,8 @@ public class ThirdAI : MonoBehaviour
 
     internal Color currentcolor;
     /// <summary>
-    /// Starts false and nothing shown sets it true, so AttackBase does nothing unless it is set
-    /// elsewhere.
+    /// Starts false and no script sets it true, so AttackBase does nothing unless the prefab sets
+    /// it.
     /// </summary>
     public bool b_AiAlive = false;
     public int damageToBase = 40;
@@ -63,9 +63,9 @@ public class ThirdAI : MonoBehaviour
                 GetComponentInChildren<Renderer>().material.color = Color.red;
                 currentcolor = Color.red;
 
-                BaseScript[] e_z = FindObjectsOfType<BaseScript>();
+                BaseScript[] basesForRed = FindObjectsOfType<BaseScript>();
 
-                foreach (BaseScript u in e_z)
+                foreach (BaseScript u in basesForRed)
                 {
 
                     if (u.currrentTeam == Team.Blue)
@@ -85,9 +85,9 @@ public class ThirdAI : MonoBehaviour
                 GetComponentInChildren<Renderer>().material.color = Color.blue;
                 currentcolor = Color.blue;
 
-                BaseScript[] e_a = FindObjectsOfType<BaseScript>();
+                BaseScript[] basesForBlue = FindObjectsOfType<BaseScript>();
 
-                foreach (BaseScript u in e_a)
+                foreach (BaseScript u in basesForBlue)
                 {
 
                     if (u.currrentTeam == Team.Red)
