@@ -437,7 +437,7 @@ public class Powers : AudioMaster
                 startPosition = gameObject.transform.position;
                 // With no hit, travel is the full teleportDistance along the camera forward, with
                 // a pitch-based height adjustment.
-                Vector3 directionBetweenPoints = ((Camera.main.transform.position + Camera.main.transform.forward * teleportDistance * 2) - Camera.main.transform.position).normalized;
+                Vector3 directionBetweenPoints = Camera.main.transform.forward;
                 newPosition = startPosition + Camera.main.transform.forward * teleportDistance;
                 if (directionBetweenPoints.y <= 0)
                 {
