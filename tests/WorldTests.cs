@@ -307,13 +307,13 @@ public class WorldTests
     }
 
     [Theory]
-    [InlineData(Team.Blue, 10)]
-    [InlineData(Team.Red, 50)]
-    public void AKamikazeExplodesOnARivalPlayerOnly(Team team, float shield)
+    [InlineData(Team.Blue, 10, 10)]
+    [InlineData(Team.Red, 50, 10)]
+    public void AKamikazeExplodesOnARivalPlayerOnly(Team team, float shield, float away)
     {
         Play.Match();
         var bob = Play.Local;
-        var bot = Spawn("KamikazeAI", team, bob.transform.position + new Vector3(0, 0, -10));
+        var bot = Spawn("KamikazeAI", team, bob.transform.position + new Vector3(0, 0, -away));
         Play.Do("wait 3");
         Assert.Equal(shield, Shield(bob));
         Assert.Equal(team == Team.Blue, bot == null);
