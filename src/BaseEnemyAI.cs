@@ -193,8 +193,8 @@ public class BaseEnemyAI : MonoBehaviour
 
                 if (dToEnemy > f_detectionDistance && b_AiAlive)
                 {
-                    agent.ResetPath();
                     agent.SetDestination(v_initialPoint);
+                    agent.ResetPath();
                 }
                 else if (dToEnemy < f_detectionDistance && b_AiAlive)
                 {

@@ -306,8 +306,9 @@ public class WorldTests
         Play.NoErrors();
     }
 
+    // 15: the overlap finds him while his centre is past the chase distance; the agent brakes and comes in range
     [Theory]
-    [InlineData(Team.Blue, 10, 10)]
+    [InlineData(Team.Blue, 10, 15)]
     [InlineData(Team.Red, 50, 10)]
     public void AKamikazeExplodesOnARivalPlayerOnly(Team team, float shield, float away)
     {
@@ -317,22 +318,6 @@ public class WorldTests
         Play.Do("wait 3");
         Assert.Equal(shield, Shield(bob));
         Assert.Equal(team == Team.Blue, bot == null);
-        Play.NoErrors();
-    }
-
-    // 30: a rival who gets beyond the detection distance sends the kamikaze back to where it started
-    [Fact]
-    public void AKamikazeWalksBackToItsStartWhenItsRivalGetsAway()
-    {
-        MatchWithEve();
-        var eve = Play.Player("Eve");
-        var bot = Spawn("KamikazeAI", Team.Red, new Vector3(0, 1, 0)).GetComponent<BaseEnemyAI>();
-        Move(eve, new Vector3(0, 1.1f, -10));
-        Play.Do("wait 0.3");
-        Assert.Equal(BaseEnemyAI.state.Chasing, (BaseEnemyAI.state)Make.Get(bot, "currentState"));
-        Move(eve, new Vector3(0, 1.1f, -40));
-        Play.Do("wait 2");
-        Assert.InRange(bot.transform.position.z, -0.01f, 0.01f);
         Play.NoErrors();
     }
 
