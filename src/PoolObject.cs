@@ -29,8 +29,7 @@ public class PoolObject : MonoBehaviour
             if (countOFdisableEnemies >= enemies.Length)
             {
                 countOFdisableEnemies = 0;
-                // Every client finds this group by its id; obj is set on this client only.
-                PoolManager.instance.obj = this;
+                // Every client finds this group by its id and despawns it.
                 PoolManager.instance.myphotonView.RPC("Disable", PhotonTargets.All, myphotonView.instantiationId);
             }
         }
